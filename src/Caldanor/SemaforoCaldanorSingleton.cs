@@ -1,0 +1,10 @@
+namespace Domain.Caldanor
+{
+    /// <summary>
+    /// One flag for the whole process, shared by every caller through a static property.
+    /// </summary>
+    public class SemaforoCaldanorSingleton
+    {
+        public static bool ImportadorEmExecucao { get; set; }
+    }
+}
