@@ -11,27 +11,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Infra.Service;
 using static DataTransfer.DTO.BaixaDeContasAPagarContraAdiantamentoDTO;
-using static DataTransfer.DTO.BaixaDeContasAPagarDTO;
 using Infra;
-using Infra.DataTransfer.DTO.Integration;
 using Newtonsoft.Json;
-using MobileDataTransfer.DTO;
 using static DataTransfer.DTO.LancamentoContabilDTO;
-using DataTransfer.DTO.Relatorio;
-using Domain.Service;
-using DataTransfer.DTO.Excel;
 using static Domain.entity.NotaFiscalDeServicos;
-using Domain.Interface.Repository;
-using Domain.DataTransferObject;
-using static DataTransfer.DTO.EstoqueSinteticoPorAnoDTO;
-using static DataTransfer.DTO.ExtratoDaPosicaoDeEstoqueDTO;
-using static DataTransfer.DTO.EstoqueAnaliticoPorAnoDTO;
-using Domain.ProvisaoDeContaAReceber;
-using static DataTransfer.DTO.AbastecimentoDTO;
-using static DataTransfer.DTO.MedicaoDeCombustivelDTO;
-using Domain.Veiculo;
 using Domain.ContabilidadeGerencial;
-using Domain.ItemDeObra;
 
 namespace Domain.ContabilidadeGerencial
 {

@@ -1,0 +1,8 @@
+using System;
+
+namespace Domain.Caldanor
+{
+	public class ExcecaoCaldanorFactory
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+using Domain.bo;
+
+namespace Domain.Compras
+{
+	public class RequisicaoDeCompraBO : BasicBO
+	{
+	}
+}

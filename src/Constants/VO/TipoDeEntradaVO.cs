@@ -1,0 +1,8 @@
+using System;
+
+namespace Constants.VO
+{
+	public class TipoDeEntradaVO
+	{
+	}
+}

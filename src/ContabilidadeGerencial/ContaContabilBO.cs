@@ -1,0 +1,9 @@
+using System;
+using Domain.bo;
+
+namespace Domain.ContabilidadeGerencial
+{
+	public class ContaContabilBO : BasicBO
+	{
+	}
+}

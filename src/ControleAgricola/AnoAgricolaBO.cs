@@ -1,0 +1,9 @@
+using System;
+using Domain.bo;
+
+namespace Domain.ControleAgricola
+{
+	public class AnoAgricolaBO : BasicBO
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace DataTransfer.DTO
+{
+	public class CustosFabrisRacoesDTO
+	{
+		public class Custo
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace DataTransfer.DTO
+{
+	public class ItemDeEstoqueDTO
+	{
+	}
+}

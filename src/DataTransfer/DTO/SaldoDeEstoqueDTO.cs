@@ -1,0 +1,11 @@
+using System;
+
+namespace DataTransfer.DTO
+{
+	public class SaldoDeEstoqueDTO
+	{
+		public class ChaveLocalItem
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace DataTransfer.Factory
+{
+	public class ClassificacaoContabilFactory
+	{
+	}
+}

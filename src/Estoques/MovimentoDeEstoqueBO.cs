@@ -1,0 +1,9 @@
+using System;
+using Domain.bo;
+
+namespace Domain.Estoques
+{
+	public class MovimentoDeEstoqueBO : BasicBO
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+using Domain.bo;
+
+namespace Domain.Financeiro
+{
+	public class ClienteFornecedorBO : BasicBO
+	{
+	}
+}

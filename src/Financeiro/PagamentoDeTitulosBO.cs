@@ -1,0 +1,12 @@
+using System;
+using Domain.bo;
+
+namespace Domain.Financeiro
+{
+	public class PagamentoDeTitulosBO : BasicBO
+	{
+		public class ClassificacaoContabil
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Domain.Financeiro
+{
+	public class RecebivelCartaoFactory
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+using Domain.bo;
+
+namespace Domain.Frota
+{
+	public class TipoDeManutencaoBO : BasicBO
+	{
+	}
+}

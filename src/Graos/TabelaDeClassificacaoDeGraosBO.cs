@@ -1,0 +1,9 @@
+using System;
+using Domain.bo;
+
+namespace Domain.Graos
+{
+	public class TabelaDeClassificacaoDeGraosBO : BasicBO
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Infra.Service
+{
+	public class FormatadorDeTelefone
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Infra.Type
+{
+	public class ExtendedBindingList<T>
+	{
+	}
+}

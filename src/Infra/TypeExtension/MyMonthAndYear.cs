@@ -1,0 +1,8 @@
+using System;
+
+namespace Infra.TypeExtension
+{
+	public class MyMonthAndYear
+	{
+	}
+}

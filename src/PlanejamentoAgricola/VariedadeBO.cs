@@ -1,0 +1,9 @@
+using System;
+using Domain.bo;
+
+namespace Domain.PlanejamentoAgricola
+{
+	public class VariedadeBO : BasicBO
+	{
+	}
+}

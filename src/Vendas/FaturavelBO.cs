@@ -1,0 +1,9 @@
+using System;
+using Domain.bo;
+
+namespace Domain.Vendas
+{
+	public class FaturavelBO : BasicBO
+	{
+	}
+}

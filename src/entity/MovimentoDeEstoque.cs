@@ -1,0 +1,8 @@
+using System;
+
+namespace Domain.entity
+{
+	public class MovimentoDeEstoque
+	{
+	}
+}

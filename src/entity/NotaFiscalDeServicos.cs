@@ -1,0 +1,11 @@
+using System;
+
+namespace Domain.entity
+{
+	public class NotaFiscalDeServicos
+	{
+		public class Receita
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Domain.interfaces
+{
+	public interface IAlteracaoParticipanteSpedRepository
+	{
+	}
+}

@@ -1,0 +1,24 @@
+namespace nfe200
+{
+	/// <summary>
+	/// Address of the recipient.
+	/// </summary>
+	public class TEndereco
+	{
+		public string xLgr { get; set; }
+
+		public string nro { get; set; }
+
+		public string xCpl { get; set; }
+
+		public string xBairro { get; set; }
+
+		public string cMun { get; set; }
+
+		public string xMun { get; set; }
+
+		public TUf UF { get; set; }
+
+		public string CEP { get; set; }
+	}
+}
