@@ -928,9 +928,7 @@ namespace Domain.bo
                     string[] erros = e.Message.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string erro in erros)
                     {
-                        // This uses Append rather than AppendLine, so several item errors run
-                        // together on one line.
-                        mensagem.Append(String.Format("Item {0}: {1}", i + 1, erro));
+                        mensagem.AppendLine(String.Format("Item {0}: {1}", i + 1, erro));
                     }
                 }
             }

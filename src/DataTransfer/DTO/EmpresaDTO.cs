@@ -4,5 +4,8 @@ namespace DataTransfer.DTO
 {
 	public class EmpresaDTO
 	{
+		public int Id { get; set; }
+
+		public string RazaoSocial { get; set; }
 	}
 }

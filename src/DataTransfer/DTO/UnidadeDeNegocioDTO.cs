@@ -4,5 +4,8 @@ namespace DataTransfer.DTO
 {
 	public class UnidadeDeNegocioDTO
 	{
+		public int Id { get; set; }
+
+		public string Nome { get; set; }
 	}
 }

@@ -1,9 +1,0 @@
-using System;
-using Domain.bo;
-
-namespace Domain.ControleAgricola
-{
-	public class AnoAgricolaBO : BasicBO
-	{
-	}
-}
