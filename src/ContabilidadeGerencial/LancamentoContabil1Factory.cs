@@ -771,7 +771,7 @@ namespace Domain.ContabilidadeGerencial
                 IdOrigem = nota.Id,
                 NumeroDocumento = string.Format("NF {0}", nota.NumeroDaNota),
                 Origem = "NotaFiscalDeServicosImpostos",
-                Valor = nota.Impostos.Select(imposto => imposto.ValorDevido).Sum()
+                Valor = nota.Impostos.Where(imposto => imposto.State != State.Deleted).Select(imposto => imposto.ValorDevido).Sum()
             };
             
             foreach (var impostoDaNota in nota.Impostos)

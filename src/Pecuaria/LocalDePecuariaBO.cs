@@ -12,7 +12,7 @@ namespace Domain.Pecuaria
 
 		private bool ativo;
 
-		private decimal? capacidade;
+		private decimal capacidade;
 
 		private int? idUnidadeDeMedidaDaCapacidade;
 
@@ -49,7 +49,7 @@ namespace Domain.Pecuaria
 		/// <summary>
 		/// How much the location holds, in the unit IdUnidadeDeMedidaDaCapacidade.
 		/// </summary>
-		public decimal? Capacidade
+		public decimal Capacidade
 		{
 			get { return capacidade; }
 			set
