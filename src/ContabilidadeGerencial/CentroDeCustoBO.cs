@@ -24,11 +24,11 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 idUnidade = value;
-                OnPropertyChanged(ib.IdUnidade);
                 // Drops the cached business unit so the next read of UnidadeDeNegocio loads the
                 // one for the new id. The cache must be cleared after the field changes, or the
                 // old unit would stay attached to the new id.
                 unidadeDeNegocio = null;
+                OnPropertyChanged(ib.IdUnidade);
             }
         }
 

@@ -99,13 +99,13 @@ namespace Domain.ControleAgricola
             {
                 if (Nullable.Equals(idContaCmv, value)) return;
                 idContaCmv = value;
+                // Clearing the cached account makes the next ContaCmv read load the account for
+                // the new id instead of returning the old one.
+                contaCmv = null;
                 // Both ContaCmv and IdContaCmv are reported, since changing the id also changes
                 // the account the ContaCmv getter returns.
                 OnPropertyValueChange(Cultura.Properties.ContaCmv);
                 OnPropertyValueChange(Cultura.Properties.IdContaCmv);
-                // Clearing the cached account makes the next ContaCmv read load the account for
-                // the new id instead of returning the old one.
-                contaCmv = null;
             }
         }
 

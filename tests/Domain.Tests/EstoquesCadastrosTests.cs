@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using DataTransfer.DTO;
 using Domain.ContabilidadeGerencial;
 using Domain.ControleAgricola;
@@ -39,7 +40,12 @@ namespace Domain.Tests
 
 			Assert.Equal("SUÍNOS", centro.UnidadeDeNegocio.Nome);
 			Assert.Equal("SUÍNOS", centro.UnidadeDeNegocio.Nome);
+			string lidaAoNotificar = null;
+			PropertyChangedEventHandler leitor = (s, e) => lidaAoNotificar ??= e.PropertyName == "IdUnidade" ? centro.UnidadeDeNegocio.Nome : null;
+			centro.PropertyChanged += leitor;
 			centro.Atualiza(Local(3));
+			centro.PropertyChanged -= leitor;
+			Assert.Equal("AVES", lidaAoNotificar);
 			Assert.Equal("AVES", centro.UnidadeDeNegocio.Nome);
 			repositorio.UnidadesDeNegocio.Received(1).Consulta(2);
 			repositorio.UnidadesDeNegocio.Received(1).Consulta(3);
@@ -93,6 +99,13 @@ namespace Domain.Tests
 			Assert.Same(repositorio, conta.Repositorio);
 			repositorio.ContasContabeis.Received(1).ConsultaConta(11);
 			Assert.Equal(new[] { "ContaCmv", "IdContaCmv" }, nomes);
+
+			var outraConta = new ContaContabilBO();
+			repositorio.ContasContabeis.ConsultaConta(13).Returns(outraConta);
+			ContaContabilBO lidaAoNotificar = null;
+			cultura.PropertyChanged += (s, e) => lidaAoNotificar ??= e.PropertyName == "ContaCmv" ? cultura.ContaCmv : null;
+			cultura.IdContaCmv = 13;
+			Assert.Same(outraConta, lidaAoNotificar);
 
 			cultura.IdContaCmv = 12;
 			Assert.Equal("Conta contábil 12 não encontrada!", Assert.Throws<Exception>(() => cultura.ContaCmv).Message);
