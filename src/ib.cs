@@ -1,3 +1,4 @@
+#pragma warning disable CS8981 // the key class keeps the short lower-case name the BOs use
 namespace Domain
 {
 	/// <summary>
