@@ -232,7 +232,7 @@ namespace Domain.Caldanor
                     OrdensDeCompras.Add(ordemDeCompra);
 
                     // A billing item and a card receivable are created for every qualifying
-                    // budget. The receivable is built from the order, not from the budget.
+                    // budget. The receivable's value is that budget's parts and services.
                     if (fornecedor.FormaDeLancamentoDosRebates == FormasDeLancamentoDeRebates.Faturamento)
                     {
                         var faturavel = criaFaturavel(ordem, orcamento, fornecedor.Id,
@@ -243,7 +243,7 @@ namespace Domain.Caldanor
 
                         var recebivelFactory = new RecebivelCartaoFactory();
 
-                        var recebivel = recebivelFactory.CriaRecebivel(ordem,
+                        var recebivel = recebivelFactory.CriaRecebivel(ordem, orcamento,
                             IdEmpresa, cliente.Id, IdOperadora, DiasDePrazoRecebiveis,
                             ComissaoDaOperadora);
 

@@ -53,16 +53,17 @@ namespace Domain.Estoques
 					return;
 
 				idItem = value;
+				itemDeEstoque = null;
 				OnPropertyChanged(nameof(IdItem));
 			}
 		}
 
 		/// <summary>
-		/// The moved item, filled by the caller.
+		/// The moved item: the one the caller set, else loaded on first read and kept until IdItem changes.
 		/// </summary>
 		public ItemDeEstoqueBO ItemDeEstoque
 		{
-			get { return itemDeEstoque; }
+			get { return itemDeEstoque ?? (itemDeEstoque = repositorio.ItensDeEstoque.Consulta(idItem)); }
 			set
 			{
 				if (ReferenceEquals(itemDeEstoque, value))
@@ -85,16 +86,17 @@ namespace Domain.Estoques
 					return;
 
 				idLocal = value;
+				localDeArmazenagem = null;
 				OnPropertyChanged(nameof(IdLocal));
 			}
 		}
 
 		/// <summary>
-		/// The storage location, filled by the caller.
+		/// The storage location: the one the caller set, else loaded on first read and kept until IdLocal changes.
 		/// </summary>
 		public LocalDeArmazenagemBO LocalDeArmazenagem
 		{
-			get { return localDeArmazenagem; }
+			get { return localDeArmazenagem ?? (localDeArmazenagem = repositorio.LocaisDeArmazenagem.Consulta(idLocal)); }
 			set
 			{
 				if (ReferenceEquals(localDeArmazenagem, value))

@@ -168,11 +168,11 @@ namespace Domain.Financeiro {
                 if (this.idEmpresa == value)
                     return;
                 this.idEmpresa = value;
+                // The cached company is dropped before the notices, so the next read of Empresa
+                // loads the record for the new id.
+                this.empresa = (EmpresaBO)null;
                 this.Notify((object)nameof(Empresa));
                 this.Notify((object)nameof(IdEmpresa));
-                // The cached company is dropped so the next read of Empresa loads the record for
-                // the new id.
-                this.empresa = (EmpresaBO)null;
             }
         }
 
@@ -182,11 +182,11 @@ namespace Domain.Financeiro {
                 if (this.idCliente == value)
                     return;
                 this.idCliente = value;
+                // The cached customer is dropped before the notices, so the next read of Cliente
+                // loads the record for the new id.
+                this.cliente = (ClienteFornecedorBO)null;
                 this.Notify((object)nameof(Cliente));
                 this.Notify((object)nameof(IdCliente));
-                // The cached customer is dropped so the next read of Cliente loads the record for
-                // the new id.
-                this.cliente = (ClienteFornecedorBO)null;
             }
         }
 
@@ -306,12 +306,13 @@ namespace Domain.Financeiro {
                 if (this.idFatura == value)
                     return;
                 this.idFatura = value;
+                // The cached invoice and entry are dropped before the notices, so the next reads
+                // query the new id. A null id makes Fatura return null without a query.
+                this.fatura = (FaturaBO)null;
+                this.lancamentoContabil = (LancamentoContabilBO)null;
                 this.Notify((object)nameof(LancamentoContabil));
                 this.Notify((object)nameof(Fatura));
                 this.Notify((object)nameof(IdFatura));
-                // The cached invoice is dropped so the next read of Fatura queries the new id. A
-                // null id makes Fatura return null without a query.
-                this.fatura = (FaturaBO)null;
             }
         }
 
@@ -321,6 +322,7 @@ namespace Domain.Financeiro {
                 if (this.origem == value)
                     return;
                 this.origem = value;
+                this.lancamentoContabil = (LancamentoContabilBO)null;
                 this.Notify((object)nameof(LancamentoContabil));
                 this.Notify((object)nameof(Origem));
             }
@@ -332,6 +334,7 @@ namespace Domain.Financeiro {
                 if (this.idOrigem == value)
                     return;
                 this.idOrigem = value;
+                this.lancamentoContabil = (LancamentoContabilBO)null;
                 this.Notify((object)nameof(LancamentoContabil));
                 this.Notify((object)nameof(IdOrigem));
             }

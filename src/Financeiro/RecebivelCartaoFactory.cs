@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Domain.Caldanor;
 
 namespace Domain.Financeiro
@@ -7,18 +6,17 @@ namespace Domain.Financeiro
 	public class RecebivelCartaoFactory
 	{
 		/// <summary>
-		/// The receivable from the card operator for an invoiced service order: the gross value is
-		/// the sum of the order's budgets (parts and services, a missing value counting as zero),
+		/// The receivable from the card operator for one budget of an invoiced service order: the
+		/// gross value is the budget's parts and services (a missing value counting as zero),
 		/// the commission is the operator's percentage of it rounded to cents, and the net value
 		/// is what remains; e.g. 1000.00 at 3.5% gives 35.00 and 965.00. It falls due diasDePrazo
 		/// days after the invoice date. DataDeFaturamento.Value throws if the order has no
 		/// invoice date.
 		/// </summary>
-		public RecebivelCartaoBO CriaRecebivel(OrdemDeServicoCaldanorBO ordem, int idEmpresa, int idCliente,
-			int idOperadora, int diasDePrazo, decimal comissaoDaOperadora)
+		public RecebivelCartaoBO CriaRecebivel(OrdemDeServicoCaldanorBO ordem, OrdemDeServicoCaldanorBO.Orcamento orcamento,
+			int idEmpresa, int idCliente, int idOperadora, int diasDePrazo, decimal comissaoDaOperadora)
 		{
-			var valorBruto = ordem.Orcamentos.Sum(o =>
-				o.ValorDasPecas.GetValueOrDefault() + o.ValorDosServicos.GetValueOrDefault());
+			var valorBruto = orcamento.ValorDasPecas.GetValueOrDefault() + orcamento.ValorDosServicos.GetValueOrDefault();
 
 			var valorDaComissao = Math.Round(valorBruto * (comissaoDaOperadora / 100m), 2);
 

@@ -1,8 +1,10 @@
 using System;
+using Domain.Estoques;
 
 namespace Domain.interfaces
 {
 	public interface ILocalDeArmazenagemRepository
 	{
+		LocalDeArmazenagemBO Consulta(int idLocalDeArmazenagem);
 	}
 }

@@ -130,6 +130,18 @@ namespace Domain.Tests
 		}
 
 		[Fact]
+		public void CadaOrcamentoFaturadoDaOrdemRecebeOProprioRecebivel()
+		{
+			var leitura = Leitura(Repositorio());
+			var ordem = Ordem(123, "FAT", "FAT", "DESC");
+			(ordem.Orcamentos[1].ValorDasPecas, ordem.Orcamentos[1].ValorDosServicos) = (50m, null);
+
+			leitura.Importa(new[] { ordem });
+
+			Assert.Equal(new[] { 1333.33m, 50m }, leitura.Recebiveis.Select(r => r.ValorBruto));
+		}
+
+		[Fact]
 		public void FornecedorComRebateEmDescontoRecebeOrdemDeCompraDescontadaSemFaturavel()
 		{
 			var leitura = Leitura(Repositorio());

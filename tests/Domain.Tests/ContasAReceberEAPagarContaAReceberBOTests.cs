@@ -150,6 +150,26 @@ namespace Domain.Tests
 		}
 
 		[Fact]
+		public void ContabilizaBaixaDepoisDeTrocarFaturaEClienteUsaOsNovosRegistros()
+		{
+			var (titulo, repositorio) = Titulo(idFatura: 12);
+			repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_ADIANTAMENTOS_DE_CLIENTES").Returns(Conta(900));
+			Assert.Equal(120, titulo.ContabilizaBaixa(Recebimento()).Partidas.Single(p => p.ValorCredito.HasValue).IdContaContabil);
+			var outro = new LancamentoContabilBO { Valor = 1000m };
+			outro.AdicionaPartida(new LancamentoContabilBO.Partida { IdContaContabil = 130, IdClienteFornecedor = 10, ValorDebito = 1000m });
+			repositorio.LancamentosContabeis.Consulta("Fatura", 13).Returns(outro);
+			repositorio.ClientesFornecedores.Consulta(10).Returns(new ClienteFornecedorBO { Nome = "AGRO NORTE" });
+			var avisos = new System.Collections.Generic.List<string>();
+			titulo.PropertyChanged += (s, e) => { if (e.PropertyName == "Cliente") avisos.Add(titulo.Cliente.Nome); };
+
+			titulo.IdFatura = 13;
+			titulo.IdCliente = 10;
+
+			Assert.Equal(new[] { "AGRO NORTE" }, avisos);
+			Assert.Equal(130, titulo.ContabilizaBaixa(Recebimento()).Partidas.Single(p => p.ValorCredito.HasValue).IdContaContabil);
+		}
+
+		[Fact]
 		public void ContabilizaBaixaSemContaDeAdiantamentosLancaExcecao()
 		{
 			var (titulo, _) = Titulo();

@@ -3,8 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using DataTransfer.DTO;
 using Domain.entity;
+using Domain.ContabilidadeGerencial;
 using Domain.Estoques;
 using Domain.factory;
+using Domain.interfaces;
+using NSubstitute;
 using Xunit;
 
 namespace Domain.Tests
@@ -187,6 +190,19 @@ namespace Domain.Tests
 
 			Assert.Equal(("SAIDA", 20, 6, 300m, 370.35m, 1.2345m), (mov.Natureza, mov.IdItem, mov.IdLocal, mov.Quantidade, mov.Valor, mov.CustoMedio));
 			Assert.Equal(("CONSUMO DE RAÇÃO EM GALPÃO 2 NESTA DATA", "ConsumoDiarioDeRacao", 40, 9), (mov.Historico, mov.Origem, mov.IdOrigem, mov.IdUnidadeDeMedida));
+			// The movement is booked as the program hands it on: its item and location load from the repository.
+			var repositorio = Substitute.For<IRepositorio>();
+			repositorio.ItensDeEstoque.Consulta(20).Returns(new ItemDeEstoqueBO { GrupoDeEstoque = new GrupoDeEstoqueBO { IdContaContabil = 810, IdCustoDespesa = 820 } });
+			repositorio.ItensDeEstoque.Consulta(21).Returns(new ItemDeEstoqueBO { GrupoDeEstoque = new GrupoDeEstoqueBO { IdContaContabil = 811, IdCustoDespesa = 821 } });
+			repositorio.LocaisDeArmazenagem.Consulta(6).Returns(new LocalDeArmazenagemBO { IdEmpresa = 2 });
+			mov.Repositorio = repositorio;
+			var lancamento = new LancamentoContabil1Factory().Cria(consumo, mov, new CentroDeCustoBO { IdUnidade = 5 });
+			Assert.Equal(("D 820 370,35|C 810 370,35", 2), (LancamentosContabeisTests.Linhas(lancamento), lancamento.IdEmpresa));
+
+			var avisos = new List<string>();
+			mov.PropertyChanged += (s, e) => avisos.Add(e.PropertyName + " " + mov.ItemDeEstoque.GrupoDeEstoque.IdContaContabil);
+			mov.IdItem = 21;
+			Assert.Equal(new[] { "IdItem 811" }, avisos);
 		}
 	}
 }

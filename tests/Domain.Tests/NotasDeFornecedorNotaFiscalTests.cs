@@ -49,6 +49,24 @@ namespace Domain.Tests
 		}
 
 		[Fact]
+		public void SerializaNotaComItensERetencoesPeloContratoDeDados()
+		{
+			var nota = NovaNota(NovoItem(1, 600M), NovoItem(2, 400M));
+			nota.NumeroNotaFiscal = 321;
+			nota.Retencoes.Add(NovaRetencao("IRRF", 1.5M, 15M));
+			var serializador = new System.Runtime.Serialization.DataContractSerializer(typeof(NotaFiscalDeFornecedorBO));
+			var fluxo = new System.IO.MemoryStream();
+
+			serializador.WriteObject(fluxo, nota);
+			fluxo.Position = 0;
+			var copia = (NotaFiscalDeFornecedorBO)serializador.ReadObject(fluxo);
+
+			Assert.Equal((321, 7), (copia.NumeroNotaFiscal, copia.IdEmpresa.Value));
+			Assert.Equal(new[] { (1, 600M, "Peças"), (2, 400M, "Peças") }, copia.Itens.Select(i => (i.Id, i.ValorLiquido, i.Especificacoes)));
+			Assert.Equal(("IRRF", 1.5M, 15M), (copia.Retencoes[0].NomeDoImposto, copia.Retencoes[0].Percentagem, copia.Retencoes[0].Valor));
+		}
+
+		[Fact]
 		public void ValidaListaCadaFalhaEmSuaLinhaERecusaItemInvalido()
 		{
 			Item milho = NovoItem(2, 10M), soja = NovoItem(3, 10M);
