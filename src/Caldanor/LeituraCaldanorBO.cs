@@ -168,10 +168,12 @@ namespace Domain.Caldanor
 
                 var erros = ordem.Valida();
 
-                // Validation errors are recorded, but processing of the order goes on.
+                // An order that fails validation is recorded as an exception and not imported.
                 if (erros.Any())
                 {
                     Excecoes.Add(excecaoFactory.CriaExcecao(ordem, erros[0]));
+
+                    continue;
                 }
 
                 var cliente = clientesPorCnpj[ordem.CnpjDoCliente].FirstOrDefault();
@@ -360,7 +362,7 @@ namespace Domain.Caldanor
                     return comissaoDaOperadora.Value;
 
                 comissaoDaOperadora = repositorio.ParametrosDeSistema
-                    .ValorDeParametroAsInt("CALDANOR_COMISSAO_OPERADORA");
+                    .ValorDeParametroAsDecimal("CALDANOR_COMISSAO_OPERADORA");
 
                 if (comissaoDaOperadora == 0)
                 {

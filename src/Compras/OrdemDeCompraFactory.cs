@@ -139,9 +139,8 @@ namespace Domain.Compras
 			// the total; in the example above the first becomes 33.34.
 			var diferencaDeCentavos = ordemDeCompra.Total - valorDasParcelas;
 
-			// First() throws when no payment terms were given but a remainder exists; with an
-			// empty list and a non-zero total this always happens.
-			if (diferencaDeCentavos != decimal.Zero)
+			// With no payment terms there are no instalments to take the remainder.
+			if (diferencaDeCentavos != decimal.Zero && ordemDeCompra.Parcelas.Any())
 				ordemDeCompra.Parcelas.First().Valor += diferencaDeCentavos;
 
 			return ordemDeCompra;

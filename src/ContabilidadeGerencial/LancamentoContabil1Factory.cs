@@ -813,7 +813,7 @@ namespace Domain.ContabilidadeGerencial
                         {
                             IdContaContabil = imposto.IdContaContabilDebito.Value,
                             IdUnidadeDeNegocios = contaContabil.ExigeCentroDeCustos || contaContabil.ExigeUnidadeDeNegocios ? receita.IdUnidadeDeNegocio : null,
-                            TipoDeVinculo = contaContabil.ExigeCentroDeCustos && contaContabil.ExigeUnidadeDeNegocios ? null : (receita.IdContrato == null ? null : "Contrato de serviços"),
+                            TipoDeVinculo = contaContabil.ExigeCentroDeCustos || contaContabil.ExigeUnidadeDeNegocios ? (receita.IdContrato == null ? null : "Contrato de serviços") : null,
                             IdVinculo = contaContabil.ExigeCentroDeCustos || contaContabil.ExigeUnidadeDeNegocios ? receita.IdContrato : null,
                             ValorDebito = valorImposto
                         };
@@ -1268,7 +1268,7 @@ namespace Domain.ContabilidadeGerencial
 
         /// <summary>
         /// Settles a payable against a supplier advance: the provisioned principal and charges are
-        /// debited, and the advance account is credited for the whole advance value.
+        /// debited, and the advance account is credited for the amount paid from the advance.
         /// </summary>
         public LancamentoContabilBO CriaBaixaDeAdiantamentoAFornecedor(
             BaixaDeContasAPagarContraAdiantamentoDTO formulario,
@@ -1387,7 +1387,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 IdClienteFornecedor = baixa.IdFornecedor,
                 IdContaContabil = formulario.IdContaContabilVinculadaAosAdiantamentos,
-                ValorCredito = adiantamento.Valor
+                ValorCredito = baixa.ValorParaPagamento
             };
             
             lancamentoContabilBO.AdicionaPartida(partidaAdiantamento);
@@ -1763,11 +1763,10 @@ namespace Domain.ContabilidadeGerencial
                 var titulo = titulosPorId[pagamento.IdContaAPagar];
 
                 // Financing payables need the provision tied to the same IdOrigem. Every other
-                // payable takes the first "ProvisaoDeJuros" in the list, whatever payable it
-                // belongs to.
+                // payable takes the "ProvisaoDeJuros" whose IdOrigem is the payable itself.
                 var provisao = titulo.Origem == "Financiamento" ?
                                     provisoes.FirstOrDefault(p => p.Origem == "Financiamento - Provisão Juros" && p.IdOrigem == titulo.IdOrigem.GetValueOrDefault() && titulo.IdOrigem.HasValue) :
-                                    provisoes.FirstOrDefault(p => p.Origem == "ProvisaoDeJuros");
+                                    provisoes.FirstOrDefault(p => p.Origem == "ProvisaoDeJuros" && p.IdOrigem == titulo.Id);
 
                 if (provisao == null)
                 {

@@ -87,11 +87,11 @@ namespace Domain.ContabilidadeGerencial
         public void Valida(DateTime dataDeReferencia)
         {
             // Uses the session user and has no forecast flag, so forecasts get no exemption
-            // through this overload.
+            // through this overload. With no session user there is no permission to check.
             var usuario = repositorio.Usuarios.ConsultaUsuarioDaSessao();
 
-            if (isDentroDoPrazo(dataDeReferencia) ||
-                isPermitidoForaDoPrazo(usuario) || isPossuiAutorizacaoTemporariaParaLancarForaDoPrazo(dataDeReferencia, usuario))
+            if (isDentroDoPrazo(dataDeReferencia) || (usuario != null &&
+                (isPermitidoForaDoPrazo(usuario) || isPossuiAutorizacaoTemporariaParaLancarForaDoPrazo(dataDeReferencia, usuario))))
                 return;
 
             throw new Exception($"A contabilidade de {dataDeReferencia:dd/MM/yyyy} já está encerrada!");

@@ -31,7 +31,7 @@ namespace Domain.Servicos
                 IdOrigem = ordemDeServico.NumeroDaOS,
                 Origem = "Ordem de serviço",
                 Situacao = "Aguardando encaminhamento",
-                ValorTotal = ordemDeServico.ValorDasPecas + ordemDeServico.ValorDosServicos,
+                ValorTotal = ordemDeServico.ValorDasPecas - descontoContratualPecas + ordemDeServico.ValorDosServicos - descontoContratualServicos,
                 IdSacado = idSacado,
                 ValorMateriais = ordemDeServico.ValorDasPecas - descontoContratualPecas,
                 ValorServicos = ordemDeServico.ValorDosServicos - descontoContratualServicos,

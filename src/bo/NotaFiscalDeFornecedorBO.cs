@@ -827,18 +827,18 @@ namespace Domain.bo
         {
             get
             {
-                int pesoLiquido = 0;
+                decimal pesoLiquido = 0;
                 foreach (Item item in Itens)
                 {
                     if (item.UnidadeDeMedida != null && item.UnidadeDeMedida.FatorDeConversaoParaKg != null)
                     {
-                        // Each item's weight is truncated to whole kilograms before being added,
-                        // so fractions are lost per item. For example, 2.6 kg and 2.6 kg give 4
-                        // instead of 5. PesoEmKg instead rounds to two decimal places.
-                        pesoLiquido += (int)(item.Quantidade * item.UnidadeDeMedida.FatorDeConversaoParaKg);
+                        // The weights are added with their fractions and the total is truncated to
+                        // whole kilograms once. For example, 2.6 kg and 2.6 kg give 5. PesoEmKg
+                        // instead rounds to two decimal places.
+                        pesoLiquido += item.Quantidade * item.UnidadeDeMedida.FatorDeConversaoParaKg.Value;
                     }
                 }
-                return pesoLiquido;
+                return (int)pesoLiquido;
             }
         }
 
@@ -947,12 +947,12 @@ namespace Domain.bo
 
         public void Calcula()
         {
+            // Each item's net value is brought up to date first, so the header sums below and the
+            // freight shares in the loop see the item's current taxes, charges and discount.
+            foreach (Item item in Itens) item.CalculaValorLiquido();
             ValorTotalDosProdutos = Itens.Select(item => item.Valor).Sum();
             ValorLiquidoDosItens = Itens.Select(item => item.ValorLiquido).Sum(); ;
 
-            // The note's net value is taken from the item sum that was stored just above, before
-            // the per-item values are recomputed in the loop below. Item net values changed by the
-            // loop therefore show up in the header only on the next call to Calcula.
             ValorLiquido = ValorLiquidoDosItens - ValorDoDesconto - ValorTotalDasRetencoes;
 
             // Items must be in their final order before this runs, because the last item takes the
@@ -999,8 +999,9 @@ namespace Domain.bo
 
             // Rounding each share to two places can leave the shares a cent or so away from the
             // freight total. The remainder goes to the last item so that the item shares always
-            // add up exactly to ConhecimentoDeTransporte.ValorTotalLiquido.
-            if (Itens.Any() && ConhecimentoDeTransporte != null)
+            // add up exactly to ConhecimentoDeTransporte.ValorTotalLiquido. A note whose net value
+            // is zero spreads no freight, so it gets no remainder either.
+            if (Itens.Any() && ConhecimentoDeTransporte != null && ValorLiquido != 0M)
             {
                 decimal somaDosRateios = Itens.Select(item => item.ValorRateioFrete).Sum();
                 decimal diferenca = ConhecimentoDeTransporte.ValorTotalLiquido - somaDosRateios;
@@ -1095,8 +1096,8 @@ namespace Domain.bo
         public void CarregaClassificacoesContabeis()
         {
             // Automatic-debit entries get no classification from this method, so their items keep
-            // whatever ClassificacaoContabil they already had.
-            if (TipoDeEntrada.IsDebitoAutomatico) return;
+            // whatever ClassificacaoContabil they already had. An unset entry type is classified.
+            if (TipoDeEntrada != null && TipoDeEntrada.IsDebitoAutomatico) return;
             ClassificacaoContabilFactory factory = new ClassificacaoContabilFactory();
             // With no accounting entry yet, every item gets a fresh classification for its full
             // net value, and any earlier classification is overwritten.
@@ -1164,10 +1165,10 @@ namespace Domain.bo
             foreach (Item item in Itens)
             {
                 // Only items linked to a purchase order in a currency other than Id 1 are
-                // converted. When the order currency is null, GetValueOrDefault gives 0, so such
-                // an item also passes this test. Items that fail the test keep their earlier
-                // foreign value.
-                if (item.IdUnidade.HasValue && item.IdUnidadeDeMedidaDaOrdemDeCompra.HasValue && item.IdMoedaDaOrdemDeCompra.GetValueOrDefault() != 1)
+                // converted; an order with no currency is not foreign, as in
+                // PossuiVinculoComOrdensDeCompraEmMoedaEstrangeira. Items that fail the test keep
+                // their earlier foreign value.
+                if (item.IdUnidade.HasValue && item.IdUnidadeDeMedidaDaOrdemDeCompra.HasValue && item.IdMoedaDaOrdemDeCompra != null && item.IdMoedaDaOrdemDeCompra.Value != 1)
                 {
                     if (item.IdUnidade == null || !unidades.ContainsKey(item.IdUnidade.Value)) throw new Exception("Unidade de medida do item da nota não encontrada!");
                     UnidadeDeMedidaDTO unidadeDeMedida = unidades[item.IdUnidade.Value];

@@ -66,13 +66,11 @@ namespace Domain.factory
 
             if (romaneio.IdLocalDestino != null && romaneio.PesoLiquidoFinalDestino > 0)
             {
-                // A destination ENTRADA with no origin SAIDA and a TipoDeOrigem other than LAVOURA
-                // makes First() throw, because the list is empty.
                 var peso = itemDeEstoque.DeduzirDescontos ? romaneio.PesoLiquidoFinalDestino : romaneio.PesoLiquidoDestino;
                 // Loads from a field are valued at the guideline price. Other loads carry the
                 // shipped value over unchanged, so any weight difference changes only the per-kg
-                // cost.
-                var valor = romaneio.TipoDeOrigem == "LAVOURA" ? Decimal.Round(peso * romaneio.PrecoDePauta, 2) : movimentos.First().Valor;
+                // cost; with no origin SAIDA nothing was shipped, so the value is zero.
+                var valor = romaneio.TipoDeOrigem == "LAVOURA" ? Decimal.Round(peso * romaneio.PrecoDePauta, 2) : movimentos.Select(m => m.Valor).FirstOrDefault();
                 var custoMedio = peso > 0 ? Decimal.Round(valor / peso, 4) : Decimal.Zero;
 
                 var mov = new MovimentoDeEstoqueDTO

@@ -17,5 +17,10 @@ namespace Domain.interfaces
 		/// The parameter as a whole number; 0 when it is not set.
 		/// </summary>
 		int ValorDeParametroAsInt(string nome);
+
+		/// <summary>
+		/// The parameter as a decimal number; 0 when it is not set.
+		/// </summary>
+		decimal ValorDeParametroAsDecimal(string nome);
 	}
 }

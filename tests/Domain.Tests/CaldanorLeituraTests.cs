@@ -24,11 +24,12 @@ namespace Domain.Tests
 			{
 				["CALDANOR_ID_EMPRESA"] = 4, ["CALDANOR_DIAS_DE_PRAZO_FORNECEDORES"] = 30,
 				["CALDANOR_ID_OPERADORA_CARTAO"] = 77, ["CALDANOR_DIAS_DE_PRAZO_RECEBIVEIS"] = 15,
-				["CALDANOR_COMISSAO_OPERADORA"] = 3, ["CALDANOR_ID_ITEM_DE_ESTOQUE_PECAS"] = 10,
+				["CALDANOR_ID_ITEM_DE_ESTOQUE_PECAS"] = 10,
 				["CALDANOR_ID_ITEM_DE_ESTOQUE_SERVICOS"] = 11
 			};
 			foreach (var p in parametros)
 				r.ParametrosDeSistema.ValorDeParametroAsInt(p.Key).Returns(p.Key == semParametro ? 0 : p.Value);
+			r.ParametrosDeSistema.ValorDeParametroAsDecimal("CALDANOR_COMISSAO_OPERADORA").Returns(semParametro == "CALDANOR_COMISSAO_OPERADORA" ? 0m : 2.5m);
 			var contas = new[] { ("CONTA_CONTABIL_CLIENTES", 100), ("CONTA_CONTABIL_RECEBIVEIS_CARTAO", 200),
 				("CONTA_CONTABIL_COMISSAO_OPERADORA_CARTAO", 300) };
 			foreach (var (nome, id) in contas)
@@ -121,11 +122,11 @@ namespace Domain.Tests
 
 			var recebivel = Assert.Single(leitura.Recebiveis);
 			Assert.Equal((4, 5, 77, Faturamento.AddDays(15)), (recebivel.IdEmpresa, recebivel.IdCliente, recebivel.IdOperadora, recebivel.DataDeVencimento));
-			Assert.Equal((1333.33m, 40m, 1293.33m), (recebivel.ValorBruto, recebivel.ValorDaComissao, recebivel.ValorLiquido));
+			Assert.Equal((1333.33m, 33.33m, 1300m), (recebivel.ValorBruto, recebivel.ValorDaComissao, recebivel.ValorLiquido));
 			var lancamento = recebivel.LancamentoContabil;
 			Assert.Equal((1333.33m, Faturamento, "RECEBÍVEL DE CARTÃO REF. OS 123 VENC.25/03/2024"),
 				(lancamento.Valor.Value, lancamento.DataReferencia.Value, lancamento.Historico));
-			Assert.Equal(new (int, int?, decimal?, decimal?)[] { (100, 5, null, 1333.33m), (200, 77, 1293.33m, null), (300, null, 40m, null) },
+			Assert.Equal(new (int, int?, decimal?, decimal?)[] { (100, 5, null, 1333.33m), (200, 77, 1300m, null), (300, null, 33.33m, null) },
 				lancamento.Partidas.Select(p => (p.IdContaContabil, p.IdClienteFornecedor, p.ValorDebito, p.ValorCredito)));
 		}
 
@@ -164,8 +165,10 @@ namespace Domain.Tests
 			aberta.SituacaoDaOS = "Aberta";
 			var semCliente = Ordem(2, "FAT");
 			semCliente.CnpjDoCliente = "99999999000199";
+			var semData = Ordem(5, "FAT");
+			semData.DataDeFaturamento = null;
 
-			leitura.Importa(new[] { aberta, semCliente, Ordem(3), Ordem(4, "XXX", "NSA", "SEM", "ZERO") });
+			leitura.Importa(new[] { aberta, semCliente, Ordem(3), Ordem(4, "XXX", "NSA", "SEM", "ZERO"), semData });
 
 			Assert.Empty(leitura.OrdensDeCompras);
 			Assert.Empty(leitura.Faturaveis);
@@ -176,8 +179,10 @@ namespace Domain.Tests
 				"OS 4 orçamento 7 fornecedor CNPJ/CPF XXX: fornecedor não cadastrado!",
 				"OS 4 orçamento 8 fornecedor CNPJ/CPF NSA: forma de lançamento dos rebates não definida no cadastro do fornecedor!",
 				"OS 4 orçamento 9 fornecedor CNPJ/CPF SEM: forma de lançamento dos rebates não definida no cadastro do fornecedor!",
-				"OS 4 orçamento 10 fornecedor CNPJ/CPF ZERO: percentagem de rebate não definida no cadastro do fornecedor!"
+				"OS 4 orçamento 10 fornecedor CNPJ/CPF ZERO: percentagem de rebate não definida no cadastro do fornecedor!",
+				"OS 5: Data de faturamento não informada!"
 			}, leitura.Excecoes.Select(e => e.Mensagem));
+			Assert.Empty(leitura.Recebiveis);
 		}
 
 		[Theory]

@@ -36,6 +36,10 @@ namespace Domain.Tests
 			Assert.Equal((1455m, 1500m, 1455m), (compra.Total, compra.ValorBruto, compra.ValorLiquidoEmMoedaCorrente));
 			Assert.Equal(new[] { (1, Faturamento.AddDays(30), 485.10m), (2, Faturamento.AddDays(60), 484.95m), (3, Faturamento.AddDays(90), 484.95m) },
 				compra.Parcelas.Select(p => (p.Numero, p.DataVencimento, p.Valor)));
+
+			compra = new OrdemDeCompraFactory().Cria(new ParametrosDeIntegracaoFrotasDTO.Origem(), os, orcamento, 5, fornecedor, Pecas, Servicos, new List<PrazoDePagamentoDTO>());
+			Assert.Equal(1455m, compra.Total);
+			Assert.Empty(compra.Parcelas);
 		}
 
 		[Fact]

@@ -76,6 +76,10 @@ namespace Domain.Tests
 			var entrada = Assert.Single(fabrica.Cria(romaneio, new ItemDeEstoqueBO { DeduzirDescontos = true }, Saldo(0, 0, 0)));
 
 			Assert.Equal(("ENTRADA", 990m, 1222.25m, 1.2346m, "NF 55"), (entrada.Natureza, entrada.Quantidade, entrada.Valor, entrada.CustoMedio, entrada.NumeroDocumento));
+
+			romaneio.TipoDeOrigem = "ARMAZEM";
+			entrada = Assert.Single(fabrica.Cria(romaneio, new ItemDeEstoqueBO { DeduzirDescontos = true }, Saldo(0, 0, 0)));
+			Assert.Equal(("ENTRADA", 990m, 0m, 0m), (entrada.Natureza, entrada.Quantidade, entrada.Valor, entrada.CustoMedio));
 		}
 
 		private static BeneficiamentoDTO Beneficiamento(params decimal[] quantidadesBasicas) => new BeneficiamentoDTO

@@ -41,7 +41,7 @@ namespace Domain.Tests
 			var f = new FaturavelFactory().Cria(Ordem(), origem, 7, 8);
 
 			Assert.Equal((DateTime.Today.AddDays(30), "OS 42", 7, 8, 1, 42, "Ordem de serviço", "Aguardando encaminhamento"), (f.DataDeVencimento, f.Descricao, f.IdCliente, f.IdSacado, f.IdEmpresa, f.IdOrigem, f.Origem, f.Situacao));
-			Assert.Equal((1300m, (decimal?)450m, (decimal?)800m, new DateTime(2024, 3, 15)), (f.ValorTotal, f.ValorMateriais, f.ValorServicos, f.DataDeCriacao));
+			Assert.Equal((1250m, (decimal?)450m, (decimal?)800m, new DateTime(2024, 3, 15)), (f.ValorTotal, f.ValorMateriais, f.ValorServicos, f.DataDeCriacao));
 			Assert.Equal(("E-9", "D-1", "Obras", "Centro", "Frota", "ABC1D23"), (f.NumeroDaNotaDeEmpenho, f.NumeroDaDotacao, f.NomeDoDepartamento, f.NomeDaUnidade, f.NomeDoCentroDeCustos, f.PlacaOuIdentificacao));
 		}
 
@@ -140,7 +140,7 @@ namespace Domain.Tests
 			var fatura = new FaturaFactory().Cria(new[] { NotaDeDebito(5, 100), notaB });
 
 			Assert.Equal(("Servicos", DateTime.Today, 1, 7, "Agro Ltda", "Fazenda Boa Vista", 350m, 350m), (fatura.TipoDeFatura, fatura.DataDeEmissao, fatura.IdEmpresa, fatura.IdCliente, fatura.NomeDaEmpresa, fatura.NomeDoCliente, fatura.ValorTotalBruto, fatura.ValorTotalLiquido));
-			Assert.Equal(new[] { ("NOTA DE DÉBITO Nota de Débito 5 - Fazenda Boa Vista", 5, 100m), ("NOTA DE DÉBITO Nota de Débito 6 - Fazenda Boa Vista", 6, 250m) },
+			Assert.Equal(new[] { ("NOTA DE DÉBITO 5 - Fazenda Boa Vista", 5, 100m), ("NOTA DE DÉBITO 6 - Fazenda Boa Vista", 6, 250m) },
 				fatura.Itens.Select(i => (i.Especificacao, i.IdOrigem, i.PrecoUnitario)));
 			Assert.All(fatura.Itens, i => Assert.Equal(("NOTA DE DÉBITO", 1m, i.PrecoUnitario, i.PrecoUnitario, i.PrecoUnitario), (i.TipoDeOrigem, i.Quantidade, i.ValorBruto, i.ValorLiquido, i.ValorDaBaseDeCalculoDasRetencoes)));
 			var duplicata = Assert.Single(fatura.Duplicatas);

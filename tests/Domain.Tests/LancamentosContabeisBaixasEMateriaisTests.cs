@@ -81,7 +81,7 @@ namespace Domain.Tests
 		{
 			var formulario = new BaixaDeContasAPagarContraAdiantamentoDTO { IdEmpresa = 2, IdContaContabilVinculadaAosAdiantamentos = 780, ClassificacaoMulta = Classificacao(720, 41, 9), ClassificacaoDesconto = Classificacao(740, null, 7) };
 			var baixa = new BaixaDeContasAPagarContraAdiantamentoDTO.Baixa { IdFornecedor = 55, ValorPrincipal = 100m, ValorDaMulta = 10m, ValorDosDescontos = 4m, ValorParaPagamento = 106m };
-			var adiantamento = new Adiantamento { Id = 12, Data = new DateTime(2024, 6, 12), Historico = "ADIANTAMENTO A AGRO SUL", NumeroDocumento = "AD-12", Valor = 106m };
+			var adiantamento = new Adiantamento { Id = 12, Data = new DateTime(2024, 6, 12), Historico = "ADIANTAMENTO A AGRO SUL", NumeroDocumento = "AD-12", Valor = 500m };
 			var provisoes = new[] { Provisao(200, 300m), Provisao(210, 700m) };
 			var centros = new Dictionary<int, CentroDeCusto> { { 41, new CentroDeCusto { IdUnidade = 6 } } };
 
@@ -174,13 +174,19 @@ namespace Domain.Tests
 			var movimentacao = new MovimentacaoFinanceiraBO { Id = 44, Data = new DateTime(2024, 6, 10) };
 			movimentacao.PagamentosDeTitulos.Add(new PagamentoDeTitulosBO { IdContaAPagar = 34, ValorBaixaProvisaoJuros = 0m });
 			movimentacao.PagamentosDeTitulos.Add(new PagamentoDeTitulosBO { IdContaAPagar = 33, ValorBaixaProvisaoJuros = 60m });
-			var titulos = new[] { new ContaAPagar { Id = 33, IdEmpresa = 2, NomeDoFornecedor = "BANCO RURAL", Origem = "Financiamento", IdOrigem = 500 } };
-			var outra = new LancamentoContabilDTO { Origem = "ProvisaoDeJuros", Valor = 10m };
+			movimentacao.PagamentosDeTitulos.Add(new PagamentoDeTitulosBO { IdContaAPagar = 35, ValorBaixaProvisaoJuros = 30m });
+			var titulos = new[] { new ContaAPagar { Id = 33, IdEmpresa = 2, NomeDoFornecedor = "BANCO RURAL", Origem = "Financiamento", IdOrigem = 500 }, new ContaAPagar { Id = 35, IdEmpresa = 2 } };
+			var outra = new LancamentoContabilDTO { Origem = "ProvisaoDeJuros", IdOrigem = 34, Valor = 10m };
 			var doFinanciamento = new LancamentoContabilDTO { Origem = "Financiamento - Provisão Juros", IdOrigem = 500, Valor = 120m };
 			doFinanciamento.Partidas.Add(new LancamentoContabilDTO.Partida { IdContaContabil = 760, ValorDebito = 120m });
 			doFinanciamento.Partidas.Add(new LancamentoContabilDTO.Partida { IdContaContabil = 200, IdClienteFornecedor = 57, ValorCredito = 120m });
+			var doTitulo = new LancamentoContabilDTO { Origem = "ProvisaoDeJuros", IdOrigem = 35, Valor = 90m };
+			doTitulo.Partidas.Add(new LancamentoContabilDTO.Partida { IdContaContabil = 770, ValorDebito = 90m });
+			doTitulo.Partidas.Add(new LancamentoContabilDTO.Partida { IdContaContabil = 210, ValorCredito = 90m });
 
-			var lancamento = factory.CriaBaixasDeProvisoesDeJuros(movimentacao, titulos, new[] { outra, doFinanciamento }, 8).Single();
+			var lancamentos = factory.CriaBaixasDeProvisoesDeJuros(movimentacao, titulos, new[] { outra, doFinanciamento, doTitulo }, 8);
+			var lancamento = lancamentos[0];
+			Assert.Equal("D 210 30,00|C 770 30,00", Linhas(lancamentos[1]));
 
 			Assert.Equal("D 200 60,00|C 760 60,00", Linhas(lancamento));
 			Assert.Equal(57, lancamento.Partidas[0].IdClienteFornecedor);

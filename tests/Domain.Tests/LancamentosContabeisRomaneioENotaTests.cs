@@ -174,13 +174,14 @@ namespace Domain.Tests
 				{ 1, new Imposto { IdContaContabilDebito = 500, IdContaContabilCredito = 510 } },
 				{ 2, new Imposto { IdContaContabilDebito = 520, IdContaContabilCredito = 530 } }
 			};
-			var contas = new Dictionary<int, ContaContabilBO> { { 500, new ContaContabilBO { ExigeUnidadeDeNegocios = true } }, { 520, new ContaContabilBO { ExigeUnidadeDeNegocios = true } } };
+			var contas = new Dictionary<int, ContaContabilBO> { { 500, new ContaContabilBO { ExigeUnidadeDeNegocios = true } }, { 520, new ContaContabilBO { ExigeCentroDeCustos = true, ExigeUnidadeDeNegocios = true } } };
 
 			var lancamento = factory.CriaLancamentoDeImpostos(nota, impostos, contas);
 
 			Assert.Equal("D 500 25,00|D 500 25,00|D 520 3,12|D 520 3,13|C 510 50,00|C 530 6,25", Linhas(lancamento));
 			Assert.Equal(new int?[] { 4, 5, 4, 5, null, null }, lancamento.Partidas.Select(p => p.IdUnidadeDeNegocios));
 			Assert.Equal(new int?[] { 11, null, 11, null, null, null }, lancamento.Partidas.Select(p => p.IdVinculo));
+			Assert.Equal(new[] { "Contrato de serviços", null, "Contrato de serviços", null, null, null }, lancamento.Partidas.Select(p => p.TipoDeVinculo));
 			Assert.Equal(("IMPOSTOS SOBRE SERVIÇOS PRESTADOS A COOP AGRO NF 1234", "NotaFiscalDeServicosImpostos", 56.25m), (lancamento.Historico, lancamento.Origem, lancamento.Valor.Value));
 			lancamento.Valida();
 		}

@@ -100,7 +100,8 @@ namespace Domain.Tests
 		[Fact]
 		public void CalculaRateiaOFretePeloValorLiquidoComORestoNoUltimoItem()
 		{
-			var primeiro = new Item { Valor = 90M, ValorIpi = 15M, ValorDesconto = 5M, ValorLiquido = 100M };
+			// ValorLiquido is stale: the IPI was edited after it was last computed.
+			var primeiro = new Item { Valor = 90M, ValorIpi = 15M, ValorDesconto = 5M, ValorLiquido = 80M };
 			var nota = NovaNota(primeiro, NovoItem(2, 200M), NovoItem(3, 200M));
 			nota.ValorDoDesconto = 20M;
 			nota.ValorTotalDasRetencoes = 30M;
