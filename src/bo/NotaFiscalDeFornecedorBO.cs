@@ -975,8 +975,6 @@ namespace Domain.bo
                 }
                 else
                 {
-                    item.ValorAcrescimosEDescontos = item.ValorIpi + item.ValorIcmsSt + item.ValorFrete + item.ValorSeguro + item.ValorOutrasDespesas - item.ValorDesconto;
-                    item.ValorLiquido = item.Valor + item.ValorAcrescimosEDescontos;
                     if (ConhecimentoDeTransporte == null)
                     {
                         item.ValorRateioFrete = 0M;

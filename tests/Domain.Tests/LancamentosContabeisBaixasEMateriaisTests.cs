@@ -185,6 +185,7 @@ namespace Domain.Tests
 			doTitulo.Partidas.Add(new LancamentoContabilDTO.Partida { IdContaContabil = 210, ValorCredito = 90m });
 
 			var lancamentos = factory.CriaBaixasDeProvisoesDeJuros(movimentacao, titulos, new[] { outra, doFinanciamento, doTitulo }, 8);
+			Assert.Equal(2, lancamentos.Count);
 			var lancamento = lancamentos[0];
 			Assert.Equal("D 210 30,00|C 770 30,00", Linhas(lancamentos[1]));
 
