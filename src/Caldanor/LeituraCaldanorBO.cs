@@ -487,7 +487,7 @@ namespace Domain.Caldanor
                     return;
 
                 dataEHora = value;
-                AlteraEstado(ib.DataEHora);
+                AlteraEstado(NomesDePropriedades.DataEHora);
             }
         }
 
@@ -502,7 +502,7 @@ namespace Domain.Caldanor
                     return;
 
                 ultimaSequenciaDeCliente = value;
-                AlteraEstado(ib.UltimaSequenciaDeCliente);
+                AlteraEstado(NomesDePropriedades.UltimaSequenciaDeCliente);
             }
         }
 
@@ -517,7 +517,7 @@ namespace Domain.Caldanor
                     return;
 
                 ultimaSequenciaDeOrdemDeServico = value;
-                AlteraEstado(ib.UltimaSequenciaDeOrdemDeServico);
+                AlteraEstado(NomesDePropriedades.UltimaSequenciaDeOrdemDeServico);
             }
         }
 
@@ -532,7 +532,7 @@ namespace Domain.Caldanor
                     return;
 
                 ultimaSequenciaDeOrcamento = value;
-                AlteraEstado(ib.UltimaSequenciaDeOrcamento);
+                AlteraEstado(NomesDePropriedades.UltimaSequenciaDeOrcamento);
             }
         }
 
@@ -547,7 +547,7 @@ namespace Domain.Caldanor
                     return;
 
                 numeroDeOrdensDeServico = value;
-                AlteraEstado(ib.NumeroDeOrdensDeServico);
+                AlteraEstado(NomesDePropriedades.NumeroDeOrdensDeServico);
             }
         }
 
@@ -562,7 +562,7 @@ namespace Domain.Caldanor
                     return;
 
                 numeroDeOrcamentos = value;
-                AlteraEstado(ib.NumeroDeOrcamentos);
+                AlteraEstado(NomesDePropriedades.NumeroDeOrcamentos);
             }
         }
 
@@ -577,7 +577,7 @@ namespace Domain.Caldanor
                     return;
 
                 numeroDeClientes = value;
-                AlteraEstado(ib.NumeroDeClientes);
+                AlteraEstado(NomesDePropriedades.NumeroDeClientes);
             }
         }
 
@@ -592,7 +592,7 @@ namespace Domain.Caldanor
                     return;
 
                 numeroDeExcecoes = value;
-                AlteraEstado(ib.NumeroDeExcecoes);
+                AlteraEstado(NomesDePropriedades.NumeroDeExcecoes);
             }
         }
 
@@ -609,7 +609,7 @@ namespace Domain.Caldanor
                     return;
 
                 clientes = value;
-                AlteraEstado(ib.Clientes);
+                AlteraEstado(NomesDePropriedades.Clientes);
             }
         }
 
@@ -624,7 +624,7 @@ namespace Domain.Caldanor
                     return;
 
                 ordensDeCompras = value;
-                AlteraEstado(ib.OrdensDeCompras);
+                AlteraEstado(NomesDePropriedades.OrdensDeCompras);
             }
         }
 
@@ -639,7 +639,7 @@ namespace Domain.Caldanor
                     return;
 
                 faturaveis = value;
-                AlteraEstado(ib.Faturaveis);
+                AlteraEstado(NomesDePropriedades.Faturaveis);
             }
         }
 
@@ -654,7 +654,7 @@ namespace Domain.Caldanor
                     return;
 
                 recebiveis = value;
-                AlteraEstado(ib.Recebiveis);
+                AlteraEstado(NomesDePropriedades.Recebiveis);
             }
         }
 
@@ -669,7 +669,7 @@ namespace Domain.Caldanor
                     return;
 
                 excecoes = value;
-                AlteraEstado(ib.Excecoes);
+                AlteraEstado(NomesDePropriedades.Excecoes);
             }
         }
 

@@ -28,7 +28,7 @@ namespace Domain.ContabilidadeGerencial
                 // one for the new id. The cache must be cleared after the field changes, or the
                 // old unit would stay attached to the new id.
                 unidadeDeNegocio = null;
-                OnPropertyChanged(ib.IdUnidade);
+                OnPropertyChanged(NomesDePropriedades.IdUnidade);
             }
         }
 
@@ -44,7 +44,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 nome = value;
-                OnPropertyChanged(ib.Nome);
+                OnPropertyChanged(NomesDePropriedades.Nome);
             }
         }
 
@@ -60,7 +60,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 ativo = value;
-                OnPropertyChanged(ib.Ativo);
+                OnPropertyChanged(NomesDePropriedades.Ativo);
             }
         }
 
@@ -79,7 +79,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 tipo = value;
-                OnPropertyChanged(ib.Tipo);
+                OnPropertyChanged(NomesDePropriedades.Tipo);
             }
         }
 
@@ -95,7 +95,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 idUnidadeDeMedida = value;
-                OnPropertyChanged(ib.IdUnidadeDeMedida);
+                OnPropertyChanged(NomesDePropriedades.IdUnidadeDeMedida);
             }
         }
 
@@ -111,7 +111,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 capacidade = value;
-                OnPropertyChanged(ib.Capacidade);
+                OnPropertyChanged(NomesDePropriedades.Capacidade);
             }
         }
 
@@ -127,7 +127,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 idItemDeEstoque = value;
-                OnPropertyChanged(ib.IdItemDeEstoque);
+                OnPropertyChanged(NomesDePropriedades.IdItemDeEstoque);
             }
         }
 
@@ -143,7 +143,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 quantidadeProduzida = value;
-                OnPropertyChanged(ib.QuantidadeProduzida);
+                OnPropertyChanged(NomesDePropriedades.QuantidadeProduzida);
             }
         }
 
@@ -161,7 +161,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 periodo = value;
-                OnPropertyChanged(ib.Periodo);
+                OnPropertyChanged(NomesDePropriedades.Periodo);
             }
         }
 
@@ -177,7 +177,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 origem = value;
-                OnPropertyChanged(ib.Origem);
+                OnPropertyChanged(NomesDePropriedades.Origem);
             }
         }
 
@@ -193,7 +193,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 idOrigem = value;
-                OnPropertyChanged(ib.IdOrigem);
+                OnPropertyChanged(NomesDePropriedades.IdOrigem);
             }
         }
 
@@ -209,7 +209,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 idEmpresa = value;
-                OnPropertyChanged(ib.IdEmpresa);
+                OnPropertyChanged(NomesDePropriedades.IdEmpresa);
             }
         }
 

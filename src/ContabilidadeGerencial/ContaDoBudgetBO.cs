@@ -21,7 +21,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 nome = value;
-                OnPropertyChanged(ib.Nome);
+                OnPropertyChanged(NomesDePropriedades.Nome);
             }
         }
 
@@ -38,7 +38,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 idContaMae = value;
-                OnPropertyChanged(ib.IdContaMae);
+                OnPropertyChanged(NomesDePropriedades.IdContaMae);
             }
         }
 
@@ -54,7 +54,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 grau = value;
-                OnPropertyChanged(ib.Grau);
+                OnPropertyChanged(NomesDePropriedades.Grau);
             }
         }
 
@@ -70,7 +70,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 ordem = value;
-                OnPropertyChanged(ib.Ordem);
+                OnPropertyChanged(NomesDePropriedades.Ordem);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
 
                 natureza = value;
-                OnPropertyChanged(ib.Natureza);
+                OnPropertyChanged(NomesDePropriedades.Natureza);
             }
         }
 

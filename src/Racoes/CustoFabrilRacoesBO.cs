@@ -23,7 +23,7 @@ namespace Domain.Racoes
             {
                 if(_idGranja == value) return;
                 _idGranja = value;
-                RegisterChange(ib.IdGranja);
+                RegisterChange(NomesDePropriedades.IdGranja);
             }
         }
 
@@ -36,8 +36,8 @@ namespace Domain.Racoes
                 _ano = value;
                 // AnoEMes is computed from Ano and Mes, so its change is registered whenever
                 // either of them changes.
-                RegisterChange(ib.AnoEMes);
-                RegisterChange(ib.Ano);
+                RegisterChange(NomesDePropriedades.AnoEMes);
+                RegisterChange(NomesDePropriedades.Ano);
             }
         }
 
@@ -48,8 +48,8 @@ namespace Domain.Racoes
             {
                 if(_mes == value) return;
                 _mes = value;
-                RegisterChange(ib.AnoEMes);
-                RegisterChange(ib.Mes);
+                RegisterChange(NomesDePropriedades.AnoEMes);
+                RegisterChange(NomesDePropriedades.Mes);
             }
         }
 
@@ -60,7 +60,7 @@ namespace Domain.Racoes
             {
                 if(decimal.Equals(_valor, value)) return;
                 _valor = value;
-                RegisterChange(ib.Valor);
+                RegisterChange(NomesDePropriedades.Valor);
             }
         }
 

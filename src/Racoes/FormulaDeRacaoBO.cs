@@ -39,7 +39,7 @@ namespace Domain.Racoes
 
                 _idProduto = value;
 
-                RegisterChange(ib.IdProduto);
+                RegisterChange(NomesDePropriedades.IdProduto);
             }
         }
 
@@ -57,7 +57,7 @@ namespace Domain.Racoes
                 }
 
                 _versao = value;
-                RegisterChange(ib.Versao);
+                RegisterChange(NomesDePropriedades.Versao);
 
             }
         }
@@ -78,7 +78,7 @@ namespace Domain.Racoes
                 }
 
                 _dataDaAtivacao = value;
-                RegisterChange(ib.DataDaAtivacao);
+                RegisterChange(NomesDePropriedades.DataDaAtivacao);
             }
         }
 
@@ -96,7 +96,7 @@ namespace Domain.Racoes
                 }
 
                 _dataDaInativacao = value;
-                RegisterChange(ib.DataDaInativacao);
+                RegisterChange(NomesDePropriedades.DataDaInativacao);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Domain.Racoes
                 }
 
                 _idUsuario = value;
-                RegisterChange(ib.IdUsuario);
+                RegisterChange(NomesDePropriedades.IdUsuario);
 
             }
         }
@@ -133,7 +133,7 @@ namespace Domain.Racoes
                 }
 
                 _dataDaImplantacao = value;
-                RegisterChange(ib.DataDaImplantacao);
+                RegisterChange(NomesDePropriedades.DataDaImplantacao);
 
             }
         }
@@ -154,7 +154,7 @@ namespace Domain.Racoes
                 }
 
                 _percentagemMilhoSeco = value;
-                RegisterChange(ib.PercentagemMilhoSeco);
+                RegisterChange(NomesDePropriedades.PercentagemMilhoSeco);
             }
         }
 
@@ -174,7 +174,7 @@ namespace Domain.Racoes
                 }
 
                 _percentagemMilhoUmido = value;
-                RegisterChange(ib.PercentagemMilhoUmido);
+                RegisterChange(NomesDePropriedades.PercentagemMilhoUmido);
             }
         }
 

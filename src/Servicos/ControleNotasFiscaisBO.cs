@@ -25,7 +25,7 @@ namespace Domain.Servicos
                     return;
 
                 _idEmpresa = value;
-                Propriedade(ProprieadadesBO.IdEmpresa);
+                Propriedade(PropriedadesBO.IdEmpresa);
             }
         }
 
@@ -39,7 +39,7 @@ namespace Domain.Servicos
                     return;
 
                 _tipoDeNota = value;
-                Propriedade(ProprieadadesBO.TipoDeNota);
+                Propriedade(PropriedadesBO.TipoDeNota);
             }
         }
 
@@ -53,7 +53,7 @@ namespace Domain.Servicos
                     return;
 
                 _serie = value;
-                Propriedade(ProprieadadesBO.Serie);
+                Propriedade(PropriedadesBO.Serie);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Domain.Servicos
                     return;
 
                 _numeroDaUltimaNota = value;
-                Propriedade(ProprieadadesBO.NumeroDaUltimaNota);
+                Propriedade(PropriedadesBO.NumeroDaUltimaNota);
             }
         }
 
@@ -83,7 +83,7 @@ namespace Domain.Servicos
                     return;
 
                 _numeroDoUltimoRPS = value;
-                Propriedade(ProprieadadesBO.NumeroDoUltimoRPS);
+                Propriedade(PropriedadesBO.NumeroDoUltimoRPS);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Domain.Servicos
                     return;
 
                 _numeroDoUltimoLote = value;
-                Propriedade(ProprieadadesBO.NumeroDoUltimoLoteDeRPS);
+                Propriedade(PropriedadesBO.NumeroDoUltimoLoteDeRPS);
             }
         }
     }

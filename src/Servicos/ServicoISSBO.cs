@@ -22,7 +22,7 @@ namespace Domain.Servicos
 
                 // Store before notifying so anything reacting to the change reads the new value.
                 _codigo = value;
-                Propriedade(ProprieadadesBO.Codigo);
+                Propriedade(PropriedadesBO.Codigo);
             }
         }
 
@@ -35,7 +35,7 @@ namespace Domain.Servicos
                     return;
 
                 _descricao = value;
-                Propriedade(ProprieadadesBO.Descricao);
+                Propriedade(PropriedadesBO.Descricao);
             }
         }
     }

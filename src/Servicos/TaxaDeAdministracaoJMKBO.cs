@@ -20,7 +20,7 @@ namespace Domain.Servicos
                 // for real changes.
                 if (sequencia == value) return;
                 sequencia = value;
-                PU(ib.Sequencia);
+                PU(NomesDePropriedades.Sequencia);
             }
         }
 
@@ -32,7 +32,7 @@ namespace Domain.Servicos
             {
                 if (idCliente == value) return;
                 idCliente = value;
-                PU(ib.IdCliente);
+                PU(NomesDePropriedades.IdCliente);
             }
         }
 
@@ -46,7 +46,7 @@ namespace Domain.Servicos
                 // case still counts as a change and is reported.
                 if (string.Equals(cnpjDoCliente, value, StringComparison.Ordinal)) return;
                 cnpjDoCliente = value;
-                PU(ib.CnpjDoCliente);
+                PU(NomesDePropriedades.CnpjDoCliente);
             }
         }
 
@@ -58,7 +58,7 @@ namespace Domain.Servicos
             {
                 if (string.Equals(cnpjDoOrgaoDoEmpenho, value, StringComparison.Ordinal)) return;
                 cnpjDoOrgaoDoEmpenho = value;
-                PU(ib.CnpjDoOrgaoDoEmpenho);
+                PU(NomesDePropriedades.CnpjDoOrgaoDoEmpenho);
             }
         }
 
@@ -70,7 +70,7 @@ namespace Domain.Servicos
             {
                 if (string.Equals(nomeDoCentroDeCustos, value, StringComparison.Ordinal)) return;
                 nomeDoCentroDeCustos = value;
-                PU(ib.NomeDoCentroDeCustos);
+                PU(NomesDePropriedades.NomeDoCentroDeCustos);
             }
         }
 
@@ -82,7 +82,7 @@ namespace Domain.Servicos
             {
                 if (string.Equals(numeroDaNotaDeEmpenho, value, StringComparison.Ordinal)) return;
                 numeroDaNotaDeEmpenho = value;
-                PU(ib.NumeroDaNotaDeEmpenho);
+                PU(NomesDePropriedades.NumeroDaNotaDeEmpenho);
             }
         }
 
@@ -94,7 +94,7 @@ namespace Domain.Servicos
             {
                 if (string.Equals(numeroDaDotacao, value, StringComparison.Ordinal)) return;
                 numeroDaDotacao = value;
-                PU(ib.NumeroDaDotacao);
+                PU(NomesDePropriedades.NumeroDaDotacao);
             }
         }
 
@@ -106,7 +106,7 @@ namespace Domain.Servicos
             {
                 if (string.Equals(mesDeReferencia, value, StringComparison.Ordinal)) return;
                 mesDeReferencia = value;
-                PU(ib.MesDeReferencia);
+                PU(NomesDePropriedades.MesDeReferencia);
             }
         }
 
@@ -120,7 +120,7 @@ namespace Domain.Servicos
                 // counts as a change.
                 if (DateTime.Equals(dataDeFaturamento, value)) return;
                 dataDeFaturamento = value;
-                PU(ib.DataDeFaturamento);
+                PU(NomesDePropriedades.DataDeFaturamento);
             }
         }
 
@@ -136,7 +136,7 @@ namespace Domain.Servicos
             {
                 if (numeroDeVeiculosAtivos == value) return;
                 numeroDeVeiculosAtivos = value;
-                PU(ib.NumeroDeVeiculosAtivos);
+                PU(NomesDePropriedades.NumeroDeVeiculosAtivos);
             }
         }
 
@@ -148,7 +148,7 @@ namespace Domain.Servicos
             {
                 if (numeroDeVeiculosEmManutencao == value) return;
                 numeroDeVeiculosEmManutencao = value;
-                PU(ib.NumeroDeVeiculosEmManutencao);
+                PU(NomesDePropriedades.NumeroDeVeiculosEmManutencao);
             }
         }
 
@@ -163,7 +163,7 @@ namespace Domain.Servicos
             {
                 if (decimal.Equals(valorTotal, value)) return;
                 valorTotal = value;
-                PU(ib.ValorTotal);
+                PU(NomesDePropriedades.ValorTotal);
             }
         }
 
@@ -175,7 +175,7 @@ namespace Domain.Servicos
             {
                 if (sequenciaRegistro == value) return;
                 sequenciaRegistro = value;
-                PU(ib.SequenciaRegistro);
+                PU(NomesDePropriedades.SequenciaRegistro);
             }
         }
     }

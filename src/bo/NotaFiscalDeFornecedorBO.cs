@@ -79,7 +79,7 @@ namespace Domain.bo
             {
                 if (__Id == value) return;
                 __Id = value;
-                OnPropertyChanged(ib.Id);
+                OnPropertyChanged(NomesDePropriedades.Id);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Domain.bo
             {
                 if (Object.Equals(__TimeStamp, value)) return;
                 __TimeStamp = value;
-                OnPropertyChanged(ib.TimeStamp);
+                OnPropertyChanged(NomesDePropriedades.TimeStamp);
             }
         }
 
@@ -106,7 +106,7 @@ namespace Domain.bo
                 // time. The equality check compares ticks, so a value that differs only in Kind is
                 // not stored again.
                 dataDeEntrada = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                OnPropertyChanged(ib.DataDeEntrada);
+                OnPropertyChanged(NomesDePropriedades.DataDeEntrada);
             }
         }
 
@@ -118,7 +118,7 @@ namespace Domain.bo
             {
                 if (DateTime.Equals(dataDeEmissao, value)) return;
                 dataDeEmissao = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                OnPropertyChanged(ib.DataDeEmissao);
+                OnPropertyChanged(NomesDePropriedades.DataDeEmissao);
             }
         }
 
@@ -130,7 +130,7 @@ namespace Domain.bo
             {
                 if (Nullable.Equals(dataDeVencimento, value)) return;
                 dataDeVencimento = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
-                OnPropertyChanged(ib.DataDeVencimento);
+                OnPropertyChanged(NomesDePropriedades.DataDeVencimento);
             }
         }
 
@@ -142,7 +142,7 @@ namespace Domain.bo
             {
                 if (__NumeroNotaFiscal == value) return;
                 __NumeroNotaFiscal = value;
-                OnPropertyChanged(ib.NumeroNotaFiscal);
+                OnPropertyChanged(NomesDePropriedades.NumeroNotaFiscal);
             }
         }
 
@@ -154,7 +154,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__SerieNotaFiscal, value)) return;
                 __SerieNotaFiscal = value;
-                OnPropertyChanged(ib.SerieNotaFiscal);
+                OnPropertyChanged(NomesDePropriedades.SerieNotaFiscal);
             }
         }
 
@@ -166,7 +166,7 @@ namespace Domain.bo
             {
                 if (__IdFornecedor == value) return;
                 __IdFornecedor = value;
-                OnPropertyChanged(ib.IdFornecedor);
+                OnPropertyChanged(NomesDePropriedades.IdFornecedor);
             }
         }
 
@@ -180,9 +180,9 @@ namespace Domain.bo
                 __ValorLiquido = value;
                 // Listeners for the derived totals are told about the change as well, since they
                 // are computed from this value.
-                OnPropertyChanged(ib.SaldoAIntegrarComFinanceiro);
-                OnPropertyChanged(ib.ValorReembolsavel);
-                OnPropertyChanged(ib.ValorLiquido);
+                OnPropertyChanged(NomesDePropriedades.SaldoAIntegrarComFinanceiro);
+                OnPropertyChanged(NomesDePropriedades.ValorReembolsavel);
+                OnPropertyChanged(NomesDePropriedades.ValorLiquido);
             }
         }
 
@@ -194,7 +194,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__Observacao, value)) return;
                 __Observacao = value;
-                OnPropertyChanged(ib.Observacao);
+                OnPropertyChanged(NomesDePropriedades.Observacao);
             }
         }
 
@@ -206,7 +206,7 @@ namespace Domain.bo
             {
                 if (Nullable.Equals(__IdEmpresa, value)) return;
                 __IdEmpresa = value;
-                OnPropertyChanged(ib.IdEmpresa);
+                OnPropertyChanged(NomesDePropriedades.IdEmpresa);
             }
         }
 
@@ -218,7 +218,7 @@ namespace Domain.bo
             {
                 if (__VerificarOrdemDeCompra == value) return;
                 __VerificarOrdemDeCompra = value;
-                OnPropertyChanged(ib.VerificarOrdemDeCompra);
+                OnPropertyChanged(NomesDePropriedades.VerificarOrdemDeCompra);
             }
         }
 
@@ -230,7 +230,7 @@ namespace Domain.bo
             {
                 if (Decimal.Equals(__ValorTotalDosProdutos, value)) return;
                 __ValorTotalDosProdutos = value;
-                OnPropertyChanged(ib.ValorTotalDosProdutos);
+                OnPropertyChanged(NomesDePropriedades.ValorTotalDosProdutos);
             }
         }
 
@@ -242,8 +242,8 @@ namespace Domain.bo
             {
                 if (Object.Equals(__ChaveDeAcesso, value)) return;
                 __ChaveDeAcesso = value;
-                OnPropertyChanged(ib.ChaveDeAcessoFormatada);
-                OnPropertyChanged(ib.ChaveDeAcesso);
+                OnPropertyChanged(NomesDePropriedades.ChaveDeAcessoFormatada);
+                OnPropertyChanged(NomesDePropriedades.ChaveDeAcesso);
             }
         }
 
@@ -255,7 +255,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__NaturezaDaOperacao, value)) return;
                 __NaturezaDaOperacao = value;
-                OnPropertyChanged(ib.NaturezaDaOperacao);
+                OnPropertyChanged(NomesDePropriedades.NaturezaDaOperacao);
             }
         }
 
@@ -267,7 +267,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__SiglaDoEstadoDeOrigem, value)) return;
                 __SiglaDoEstadoDeOrigem = value;
-                OnPropertyChanged(ib.SiglaDoEstadoDeOrigem);
+                OnPropertyChanged(NomesDePropriedades.SiglaDoEstadoDeOrigem);
             }
         }
 
@@ -279,7 +279,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__SiglaDoEstadoDeDestino, value)) return;
                 __SiglaDoEstadoDeDestino = value;
-                OnPropertyChanged(ib.SiglaDoEstadoDeDestino);
+                OnPropertyChanged(NomesDePropriedades.SiglaDoEstadoDeDestino);
             }
         }
 
@@ -291,7 +291,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__TipoDeOperacao, value)) return;
                 __TipoDeOperacao = value;
-                OnPropertyChanged(ib.TipoDeOperacao);
+                OnPropertyChanged(NomesDePropriedades.TipoDeOperacao);
             }
         }
 
@@ -303,7 +303,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__NomeDoFornecedor, value)) return;
                 __NomeDoFornecedor = value;
-                OnPropertyChanged(ib.NomeDoFornecedor);
+                OnPropertyChanged(NomesDePropriedades.NomeDoFornecedor);
             }
         }
 
@@ -315,7 +315,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__NomeFantasiaDoFornecedor, value)) return;
                 __NomeFantasiaDoFornecedor = value;
-                OnPropertyChanged(ib.NomeFantasiaDoFornecedor);
+                OnPropertyChanged(NomesDePropriedades.NomeFantasiaDoFornecedor);
             }
         }
 
@@ -327,8 +327,8 @@ namespace Domain.bo
             {
                 if (Decimal.Equals(__ValorIntegrado, value)) return;
                 __ValorIntegrado = value;
-                OnPropertyChanged(ib.SaldoAIntegrarComFinanceiro);
-                OnPropertyChanged(ib.ValorIntegrado);
+                OnPropertyChanged(NomesDePropriedades.SaldoAIntegrarComFinanceiro);
+                OnPropertyChanged(NomesDePropriedades.ValorIntegrado);
             }
         }
 
@@ -340,7 +340,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__Contabilizada, value)) return;
                 __Contabilizada = value;
-                OnPropertyChanged(ib.Contabilizada);
+                OnPropertyChanged(NomesDePropriedades.Contabilizada);
             }
         }
 
@@ -352,7 +352,7 @@ namespace Domain.bo
             {
                 if (Nullable.Equals(__IdNotaDeDebito, value)) return;
                 __IdNotaDeDebito = value;
-                OnPropertyChanged(ib.IdNotaDeDebito);
+                OnPropertyChanged(NomesDePropriedades.IdNotaDeDebito);
             }
         }
 
@@ -364,7 +364,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__DescricaoDaNotaDeDebito, value)) return;
                 __DescricaoDaNotaDeDebito = value;
-                OnPropertyChanged(ib.DescricaoDaNotaDeDebito);
+                OnPropertyChanged(NomesDePropriedades.DescricaoDaNotaDeDebito);
             }
         }
 
@@ -376,8 +376,8 @@ namespace Domain.bo
             {
                 if (String.Equals(__CnpjCpfDoFornecedor, value)) return;
                 __CnpjCpfDoFornecedor = value;
-                OnPropertyChanged(ib.CnpjCpfFormatadoDoFornecedor);
-                OnPropertyChanged(ib.CnpjCpfDoFornecedor);
+                OnPropertyChanged(NomesDePropriedades.CnpjCpfFormatadoDoFornecedor);
+                OnPropertyChanged(NomesDePropriedades.CnpjCpfDoFornecedor);
             }
         }
 
@@ -389,7 +389,7 @@ namespace Domain.bo
             {
                 if (Decimal.Equals(__ValorImpostosARecuperar, value)) return;
                 __ValorImpostosARecuperar = value;
-                OnPropertyChanged(ib.ValorImpostosARecuperar);
+                OnPropertyChanged(NomesDePropriedades.ValorImpostosARecuperar);
             }
         }
 
@@ -401,7 +401,7 @@ namespace Domain.bo
             {
                 if (Decimal.Equals(__ValorLiquidoDosItens, value)) return;
                 __ValorLiquidoDosItens = value;
-                OnPropertyChanged(ib.ValorLiquidoDosItens);
+                OnPropertyChanged(NomesDePropriedades.ValorLiquidoDosItens);
             }
         }
 
@@ -413,7 +413,7 @@ namespace Domain.bo
             {
                 if (Decimal.Equals(__ValorDoDesconto, value)) return;
                 __ValorDoDesconto = value;
-                OnPropertyChanged(ib.ValorDoDesconto);
+                OnPropertyChanged(NomesDePropriedades.ValorDoDesconto);
             }
         }
 
@@ -425,7 +425,7 @@ namespace Domain.bo
             {
                 if (Nullable.Equals(__IdUnidadeDeNegocio, value)) return;
                 __IdUnidadeDeNegocio = value;
-                OnPropertyChanged(ib.IdUnidadeDeNegocio);
+                OnPropertyChanged(NomesDePropriedades.IdUnidadeDeNegocio);
             }
         }
 
@@ -437,7 +437,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__NomeDaUnidadeDeNegocio, value)) return;
                 __NomeDaUnidadeDeNegocio = value;
-                OnPropertyChanged(ib.NomeDaUnidadeDeNegocio);
+                OnPropertyChanged(NomesDePropriedades.NomeDaUnidadeDeNegocio);
             }
         }
 
@@ -449,7 +449,7 @@ namespace Domain.bo
             {
                 if (Decimal.Equals(__ValorDaBaseDeCalculoDasRetencoes, value)) return;
                 __ValorDaBaseDeCalculoDasRetencoes = value;
-                OnPropertyChanged(ib.ValorDaBaseDeCalculoDasRetencoes);
+                OnPropertyChanged(NomesDePropriedades.ValorDaBaseDeCalculoDasRetencoes);
             }
         }
 
@@ -461,7 +461,7 @@ namespace Domain.bo
             {
                 if (Decimal.Equals(__PercentagemTotalDasRetencoes, value)) return;
                 __PercentagemTotalDasRetencoes = value;
-                OnPropertyChanged(ib.PercentagemTotalDasRetencoes);
+                OnPropertyChanged(NomesDePropriedades.PercentagemTotalDasRetencoes);
             }
         }
 
@@ -473,7 +473,7 @@ namespace Domain.bo
             {
                 if (Decimal.Equals(__ValorTotalDasRetencoes, value)) return;
                 __ValorTotalDasRetencoes = value;
-                OnPropertyChanged(ib.ValorTotalDasRetencoes);
+                OnPropertyChanged(NomesDePropriedades.ValorTotalDasRetencoes);
             }
         }
 
@@ -485,7 +485,7 @@ namespace Domain.bo
             {
                 if (Nullable.Equals(__IdPesagem, value)) return;
                 __IdPesagem = value;
-                OnPropertyChanged(ib.IdPesagem);
+                OnPropertyChanged(NomesDePropriedades.IdPesagem);
             }
         }
 
@@ -497,7 +497,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__DescricaoDaPesagem, value)) return;
                 __DescricaoDaPesagem = value;
-                OnPropertyChanged(ib.DescricaoDaPesagem);
+                OnPropertyChanged(NomesDePropriedades.DescricaoDaPesagem);
             }
         }
 
@@ -509,7 +509,7 @@ namespace Domain.bo
             {
                 if (Object.Equals(__LancamentoContabil, value)) return;
                 __LancamentoContabil = value;
-                OnPropertyChanged(ib.LancamentoContabil);
+                OnPropertyChanged(NomesDePropriedades.LancamentoContabil);
             }
         }
 
@@ -521,20 +521,20 @@ namespace Domain.bo
             {
                 if (Object.Equals(__Itens, value)) return;
                 __Itens = value;
-                OnPropertyChanged(ib.NomeDoLocalDeArmazenagem);
-                OnPropertyChanged(ib.NumerosDasOrdensDeCompra);
-                OnPropertyChanged(ib.NumerosDosPedidos);
-                OnPropertyChanged(ib.ValorTotalDosDescontos);
-                OnPropertyChanged(ib.ValorReembolsavel);
-                OnPropertyChanged(ib.PossuiVinculoComOrdemDeCompra);
-                OnPropertyChanged(ib.PossuiVinculoComClienteDORNEVO);
-                OnPropertyChanged(ib.ManutencoesDeAtivoFixo);
-                OnPropertyChanged(ib.ItensDaClassificacaoContabil);
-                OnPropertyChanged(ib.ValorClassificado);
-                OnPropertyChanged(ib.PesoLiquido);
-                OnPropertyChanged(ib.PossuiVinculoComOrdensDeCompraEmMoedaEstrangeira);
-                OnPropertyChanged(ib.ValorNaoReembolsavel);
-                OnPropertyChanged(ib.Itens);
+                OnPropertyChanged(NomesDePropriedades.NomeDoLocalDeArmazenagem);
+                OnPropertyChanged(NomesDePropriedades.NumerosDasOrdensDeCompra);
+                OnPropertyChanged(NomesDePropriedades.NumerosDosPedidos);
+                OnPropertyChanged(NomesDePropriedades.ValorTotalDosDescontos);
+                OnPropertyChanged(NomesDePropriedades.ValorReembolsavel);
+                OnPropertyChanged(NomesDePropriedades.PossuiVinculoComOrdemDeCompra);
+                OnPropertyChanged(NomesDePropriedades.PossuiVinculoComClienteDORNEVO);
+                OnPropertyChanged(NomesDePropriedades.ManutencoesDeAtivoFixo);
+                OnPropertyChanged(NomesDePropriedades.ItensDaClassificacaoContabil);
+                OnPropertyChanged(NomesDePropriedades.ValorClassificado);
+                OnPropertyChanged(NomesDePropriedades.PesoLiquido);
+                OnPropertyChanged(NomesDePropriedades.PossuiVinculoComOrdensDeCompraEmMoedaEstrangeira);
+                OnPropertyChanged(NomesDePropriedades.ValorNaoReembolsavel);
+                OnPropertyChanged(NomesDePropriedades.Itens);
             }
         }
 
@@ -546,7 +546,7 @@ namespace Domain.bo
             {
                 if (Object.Equals(__Retencoes, value)) return;
                 __Retencoes = value;
-                OnPropertyChanged(ib.Retencoes);
+                OnPropertyChanged(NomesDePropriedades.Retencoes);
             }
         }
 
@@ -558,7 +558,7 @@ namespace Domain.bo
             {
                 if (__IdAnoAgricola == value) return;
                 __IdAnoAgricola = value;
-                OnPropertyChanged(ib.IdAnoAgricola);
+                OnPropertyChanged(NomesDePropriedades.IdAnoAgricola);
             }
         }
 
@@ -570,7 +570,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__Tag1, value)) return;
                 __Tag1 = value;
-                OnPropertyChanged(ib.Tag1);
+                OnPropertyChanged(NomesDePropriedades.Tag1);
             }
         }
 
@@ -582,7 +582,7 @@ namespace Domain.bo
             {
                 if (Decimal.Equals(__ValorTotalDasRetencoesPersistidas, value)) return;
                 __ValorTotalDasRetencoesPersistidas = value;
-                OnPropertyChanged(ib.ValorTotalDasRetencoesPersistidas);
+                OnPropertyChanged(NomesDePropriedades.ValorTotalDasRetencoesPersistidas);
             }
         }
 
@@ -594,7 +594,7 @@ namespace Domain.bo
             {
                 if (Object.Equals(__ClassificacaoContabilDoDesconto, value)) return;
                 __ClassificacaoContabilDoDesconto = value;
-                OnPropertyChanged(ib.ClassificacaoContabilDoDesconto);
+                OnPropertyChanged(NomesDePropriedades.ClassificacaoContabilDoDesconto);
             }
         }
 
@@ -606,7 +606,7 @@ namespace Domain.bo
             {
                 if (Object.Equals(__ConhecimentoDeTransporte, value)) return;
                 __ConhecimentoDeTransporte = value;
-                OnPropertyChanged(ib.ConhecimentoDeTransporte);
+                OnPropertyChanged(NomesDePropriedades.ConhecimentoDeTransporte);
             }
         }
 
@@ -618,9 +618,9 @@ namespace Domain.bo
             {
                 if (__IdTipoDeEntrada == value) return;
                 __IdTipoDeEntrada = value;
-                OnPropertyChanged(ib.TipoDeEntrada);
-                OnPropertyChanged(ib.ValorReembolsavel);
-                OnPropertyChanged(ib.IdTipoDeEntrada);
+                OnPropertyChanged(NomesDePropriedades.TipoDeEntrada);
+                OnPropertyChanged(NomesDePropriedades.ValorReembolsavel);
+                OnPropertyChanged(NomesDePropriedades.IdTipoDeEntrada);
             }
         }
 
@@ -632,7 +632,7 @@ namespace Domain.bo
             {
                 if (String.Equals(__InformacoesComplementares, value)) return;
                 __InformacoesComplementares = value;
-                OnPropertyChanged(ib.InformacoesComplementares);
+                OnPropertyChanged(NomesDePropriedades.InformacoesComplementares);
             }
         }
 
@@ -644,8 +644,8 @@ namespace Domain.bo
             {
                 if (Object.Equals(empresa, value)) return;
                 empresa = value;
-                OnPropertyChanged(ib.NomeDaEmpresa);
-                OnPropertyChanged(ib.Empresa);
+                OnPropertyChanged(NomesDePropriedades.NomeDaEmpresa);
+                OnPropertyChanged(NomesDePropriedades.Empresa);
                 // Clearing the company stores 0 instead of null, which Valida still treats as no
                 // recipient given.
                 IdEmpresa = empresa == null ? 0 : empresa.Id;
@@ -660,7 +660,7 @@ namespace Domain.bo
             {
                 if (Object.Equals(__Pesagem, value)) return;
                 __Pesagem = value;
-                OnPropertyChanged(ib.Pesagem);
+                OnPropertyChanged(NomesDePropriedades.Pesagem);
             }
         }
 
@@ -672,7 +672,7 @@ namespace Domain.bo
             {
                 if (Nullable.Equals(__IdArquivoPdf, value)) return;
                 __IdArquivoPdf = value;
-                OnPropertyChanged(ib.IdArquivoPdf);
+                OnPropertyChanged(NomesDePropriedades.IdArquivoPdf);
             }
         }
 
@@ -684,7 +684,7 @@ namespace Domain.bo
             {
                 if (Nullable.Equals(__IdArquivoXml, value)) return;
                 __IdArquivoXml = value;
-                OnPropertyChanged(ib.IdArquivoXml);
+                OnPropertyChanged(NomesDePropriedades.IdArquivoXml);
             }
         }
 
@@ -696,7 +696,7 @@ namespace Domain.bo
             {
                 if (Nullable.Equals(__IdArquivoRSE, value)) return;
                 __IdArquivoRSE = value;
-                OnPropertyChanged(ib.IdArquivoRSE);
+                OnPropertyChanged(NomesDePropriedades.IdArquivoRSE);
             }
         }
 
@@ -1293,7 +1293,7 @@ namespace Domain.bo
                 {
                     if (__Id == value) return;
                     __Id = value;
-                    OnPropertyChanged(ib.Id);
+                    OnPropertyChanged(NomesDePropriedades.Id);
                 }
             }
 
@@ -1305,7 +1305,7 @@ namespace Domain.bo
                 {
                     if (object.Equals(__TimeStamp, value)) return;
                     __TimeStamp = value;
-                    OnPropertyChanged(ib.TimeStamp);
+                    OnPropertyChanged(NomesDePropriedades.TimeStamp);
                 }
             }
 
@@ -1317,7 +1317,7 @@ namespace Domain.bo
                 {
                     if (__IdNota == value) return;
                     __IdNota = value;
-                    OnPropertyChanged(ib.IdNota);
+                    OnPropertyChanged(NomesDePropriedades.IdNota);
                 }
             }
 
@@ -1329,7 +1329,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__IdItem, value)) return;
                     __IdItem = value;
-                    OnPropertyChanged(ib.IdItem);
+                    OnPropertyChanged(NomesDePropriedades.IdItem);
                 }
             }
 
@@ -1341,7 +1341,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__IdUnidade, value)) return;
                     __IdUnidade = value;
-                    OnPropertyChanged(ib.IdUnidade);
+                    OnPropertyChanged(NomesDePropriedades.IdUnidade);
                 }
             }
 
@@ -1353,8 +1353,8 @@ namespace Domain.bo
                 {
                     if (System.Decimal.Equals(__Quantidade, value)) return;
                     __Quantidade = value;
-                    OnPropertyChanged(ib.PesoEmKg);
-                    OnPropertyChanged(ib.Quantidade);
+                    OnPropertyChanged(NomesDePropriedades.PesoEmKg);
+                    OnPropertyChanged(NomesDePropriedades.Quantidade);
                 }
             }
 
@@ -1366,7 +1366,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__QuantidadeDescontos, value)) return;
                     __QuantidadeDescontos = value;
-                    OnPropertyChanged(ib.QuantidadeDescontos);
+                    OnPropertyChanged(NomesDePropriedades.QuantidadeDescontos);
                 }
             }
 
@@ -1378,7 +1378,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__QuantidadeLiquida, value)) return;
                     __QuantidadeLiquida = value;
-                    OnPropertyChanged(ib.QuantidadeLiquida);
+                    OnPropertyChanged(NomesDePropriedades.QuantidadeLiquida);
                 }
             }
 
@@ -1390,7 +1390,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__Valor, value)) return;
                     __Valor = value;
-                    OnPropertyChanged(ib.Valor);
+                    OnPropertyChanged(NomesDePropriedades.Valor);
                 }
             }
 
@@ -1402,7 +1402,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorUnitario, value)) return;
                     __ValorUnitario = value;
-                    OnPropertyChanged(ib.ValorUnitario);
+                    OnPropertyChanged(NomesDePropriedades.ValorUnitario);
                 }
             }
 
@@ -1414,7 +1414,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__IdItemDaOrdemDeCompra, value)) return;
                     __IdItemDaOrdemDeCompra = value;
-                    OnPropertyChanged(ib.IdItemDeOrdemDeCompra);
+                    OnPropertyChanged(NomesDePropriedades.IdItemDeOrdemDeCompra);
                 }
             }
 
@@ -1426,7 +1426,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__IdLocalDeEstoque, value)) return;
                     __IdLocalDeEstoque = value;
-                    OnPropertyChanged(ib.IdLocalDeArmazenagem);
+                    OnPropertyChanged(NomesDePropriedades.IdLocalDeArmazenagem);
                 }
             }
 
@@ -1438,7 +1438,7 @@ namespace Domain.bo
                 {
                     if (String.Equals(__Especificacoes, value)) return;
                     __Especificacoes = value;
-                    OnPropertyChanged(ib.Especificacoes);
+                    OnPropertyChanged(NomesDePropriedades.Especificacoes);
                 }
             }
 
@@ -1450,7 +1450,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorDesconto, value)) return;
                     __ValorDesconto = value;
-                    OnPropertyChanged(ib.ValorDesconto);
+                    OnPropertyChanged(NomesDePropriedades.ValorDesconto);
                 }
             }
 
@@ -1462,7 +1462,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorLiquido, value)) return;
                     __ValorLiquido = value;
-                    OnPropertyChanged(ib.ValorLiquido);
+                    OnPropertyChanged(NomesDePropriedades.ValorLiquido);
                 }
             }
 
@@ -1474,8 +1474,8 @@ namespace Domain.bo
                 {
                     if (String.Equals(__Destino, value)) return;
                     __Destino = value;
-                    OnPropertyChanged(ib.DescricaoDoDestino);
-                    OnPropertyChanged(ib.Destino);
+                    OnPropertyChanged(NomesDePropriedades.DescricaoDoDestino);
+                    OnPropertyChanged(NomesDePropriedades.Destino);
                 }
             }
 
@@ -1487,7 +1487,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorFinalLiquido, value)) return;
                     __ValorFinalLiquido = value;
-                    OnPropertyChanged(ib.ValorFinalLiquido);
+                    OnPropertyChanged(NomesDePropriedades.ValorFinalLiquido);
                 }
             }
 
@@ -1499,7 +1499,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorRateioFrete, value)) return;
                     __ValorRateioFrete = value;
-                    OnPropertyChanged(ib.ValorRateioFrete);
+                    OnPropertyChanged(NomesDePropriedades.ValorRateioFrete);
                 }
             }
 
@@ -1511,7 +1511,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__IdItemDoImobilizado, value)) return;
                     __IdItemDoImobilizado = value;
-                    OnPropertyChanged(ib.IdItemDeImobilizado);
+                    OnPropertyChanged(NomesDePropriedades.IdItemDeImobilizado);
                 }
             }
 
@@ -1523,7 +1523,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__LeituraHorimetro, value)) return;
                     __LeituraHorimetro = value;
-                    OnPropertyChanged(ib.LeituraHorimetro);
+                    OnPropertyChanged(NomesDePropriedades.LeituraHorimetro);
                 }
             }
 
@@ -1535,7 +1535,7 @@ namespace Domain.bo
                 {
                     if (String.Equals(__Especialidade, value)) return;
                     __Especialidade = value;
-                    OnPropertyChanged(ib.Especialidade);
+                    OnPropertyChanged(NomesDePropriedades.Especialidade);
                 }
             }
 
@@ -1547,7 +1547,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorIcms, value)) return;
                     __ValorIcms = value;
-                    OnPropertyChanged(ib.ValorIcms);
+                    OnPropertyChanged(NomesDePropriedades.ValorIcms);
                 }
             }
 
@@ -1559,7 +1559,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorIcmsSt, value)) return;
                     __ValorIcmsSt = value;
-                    OnPropertyChanged(ib.ValorIcmsSt);
+                    OnPropertyChanged(NomesDePropriedades.ValorIcmsSt);
                 }
             }
 
@@ -1571,7 +1571,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorIpi, value)) return;
                     __ValorIpi = value;
-                    OnPropertyChanged(ib.ValorIpi);
+                    OnPropertyChanged(NomesDePropriedades.ValorIpi);
                 }
             }
 
@@ -1583,7 +1583,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorFrete, value)) return;
                     __ValorFrete = value;
-                    OnPropertyChanged(ib.ValorFrete);
+                    OnPropertyChanged(NomesDePropriedades.ValorFrete);
                 }
             }
 
@@ -1595,7 +1595,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorSeguro, value)) return;
                     __ValorSeguro = value;
-                    OnPropertyChanged(ib.ValorSeguro);
+                    OnPropertyChanged(NomesDePropriedades.ValorSeguro);
                 }
             }
 
@@ -1607,7 +1607,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorOutrasDespesas, value)) return;
                     __ValorOutrasDespesas = value;
-                    OnPropertyChanged(ib.ValorOutrasDespesas);
+                    OnPropertyChanged(NomesDePropriedades.ValorOutrasDespesas);
                 }
             }
 
@@ -1619,7 +1619,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorAcrescimosEDescontos, value)) return;
                     __ValorAcrescimosEDescontos = value;
-                    OnPropertyChanged(ib.ValorAcrescimosEDescontos);
+                    OnPropertyChanged(NomesDePropriedades.ValorAcrescimosEDescontos);
                 }
             }
 
@@ -1631,7 +1631,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__CfopSaida, value)) return;
                     __CfopSaida = value;
-                    OnPropertyChanged(ib.CfopSaida);
+                    OnPropertyChanged(NomesDePropriedades.CfopSaida);
                 }
             }
 
@@ -1643,7 +1643,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__CfopEntrada, value)) return;
                     __CfopEntrada = value;
-                    OnPropertyChanged(ib.CfopEntrada);
+                    OnPropertyChanged(NomesDePropriedades.CfopEntrada);
                 }
             }
 
@@ -1655,7 +1655,7 @@ namespace Domain.bo
                 {
                     if (__GeraCreditoIcms == value) return;
                     __GeraCreditoIcms = value;
-                    OnPropertyChanged(ib.GeraCreditoIcms);
+                    OnPropertyChanged(NomesDePropriedades.GeraCreditoIcms);
                 }
             }
 
@@ -1667,7 +1667,7 @@ namespace Domain.bo
                 {
                     if (__GeraCreditoIcmsSt == value) return;
                     __GeraCreditoIcmsSt = value;
-                    OnPropertyChanged(ib.GeraCreditoIcmsSt);
+                    OnPropertyChanged(NomesDePropriedades.GeraCreditoIcmsSt);
                 }
             }
 
@@ -1679,7 +1679,7 @@ namespace Domain.bo
                 {
                     if (__GeraCreditoIpi == value) return;
                     __GeraCreditoIpi = value;
-                    OnPropertyChanged(ib.GeraCreditoIpi);
+                    OnPropertyChanged(NomesDePropriedades.GeraCreditoIpi);
                 }
             }
 
@@ -1691,7 +1691,7 @@ namespace Domain.bo
                 {
                     if (String.Equals(__CodigoDeFrota, value)) return;
                     __CodigoDeFrota = value;
-                    OnPropertyChanged(ib.CodigoDeFrota);
+                    OnPropertyChanged(NomesDePropriedades.CodigoDeFrota);
                 }
             }
 
@@ -1703,7 +1703,7 @@ namespace Domain.bo
                 {
                     if (String.Equals(__DescricaoDeItemDeImobilizado, value)) return;
                     __DescricaoDeItemDeImobilizado = value;
-                    OnPropertyChanged(ib.DescricaoDeItemDeImobilizado);
+                    OnPropertyChanged(NomesDePropriedades.DescricaoDeItemDeImobilizado);
                 }
             }
 
@@ -1715,7 +1715,7 @@ namespace Domain.bo
                 {
                     if (String.Equals(__UnidadeDeTrabalho, value)) return;
                     __UnidadeDeTrabalho = value;
-                    OnPropertyChanged(ib.UnidadeDeTrabalho);
+                    OnPropertyChanged(NomesDePropriedades.UnidadeDeTrabalho);
                 }
             }
 
@@ -1727,7 +1727,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__IdOrdemDeCompra, value)) return;
                     __IdOrdemDeCompra = value;
-                    OnPropertyChanged(ib.IdOrdemDeCompra);
+                    OnPropertyChanged(NomesDePropriedades.IdOrdemDeCompra);
                 }
             }
 
@@ -1739,8 +1739,8 @@ namespace Domain.bo
                 {
                     if (String.Equals(__NomeDoLocalDeEstoque, value)) return;
                     __NomeDoLocalDeEstoque = value;
-                    OnPropertyChanged(ib.DescricaoDoDestino);
-                    OnPropertyChanged(ib.NomeDoLocalDeArmazenagem);
+                    OnPropertyChanged(NomesDePropriedades.DescricaoDoDestino);
+                    OnPropertyChanged(NomesDePropriedades.NomeDoLocalDeArmazenagem);
                 }
             }
 
@@ -1752,7 +1752,7 @@ namespace Domain.bo
                 {
                     if (String.Equals(__NumeroESerieDaNotaFiscal, value)) return;
                     __NumeroESerieDaNotaFiscal = value;
-                    OnPropertyChanged(ib.NumeroESerieDaNotaFiscal);
+                    OnPropertyChanged(NomesDePropriedades.NumeroESerieDaNotaFiscal);
                 }
             }
 
@@ -1764,7 +1764,7 @@ namespace Domain.bo
                 {
                     if (DateTime.Equals(__DataDaNotaFiscal, value)) return;
                     __DataDaNotaFiscal = value;
-                    OnPropertyChanged(ib.DataDaNotaFiscal);
+                    OnPropertyChanged(NomesDePropriedades.DataDaNotaFiscal);
                 }
             }
 
@@ -1776,7 +1776,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__IdMoeda, value)) return;
                     __IdMoeda = value;
-                    OnPropertyChanged(ib.IdMoedaDaOrdemDeCompra);
+                    OnPropertyChanged(NomesDePropriedades.IdMoedaDaOrdemDeCompra);
                 }
             }
 
@@ -1788,7 +1788,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorUnitarioMedio, value)) return;
                     __ValorUnitarioMedio = value;
-                    OnPropertyChanged(ib.ValorUnitarioMedioDaOrdemDeCompra);
+                    OnPropertyChanged(NomesDePropriedades.ValorUnitarioMedioDaOrdemDeCompra);
                 }
             }
 
@@ -1800,7 +1800,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__ValorLiquidoEmMoedaEstrangeira, value)) return;
                     __ValorLiquidoEmMoedaEstrangeira = value;
-                    OnPropertyChanged(ib.ValorLiquidoEmMoedaEstrangeira);
+                    OnPropertyChanged(NomesDePropriedades.ValorLiquidoEmMoedaEstrangeira);
                 }
             }
 
@@ -1812,7 +1812,7 @@ namespace Domain.bo
                 {
                     if (String.Equals(__NumeroDoPedido, value)) return;
                     __NumeroDoPedido = value;
-                    OnPropertyChanged(ib.NumeroDoPedido);
+                    OnPropertyChanged(NomesDePropriedades.NumeroDoPedido);
                 }
             }
 
@@ -1824,7 +1824,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__IdCliente, value)) return;
                     __IdCliente = value;
-                    OnPropertyChanged(ib.IdCliente);
+                    OnPropertyChanged(NomesDePropriedades.IdCliente);
                 }
             }
 
@@ -1836,7 +1836,7 @@ namespace Domain.bo
                 {
                     if (Nullable.Equals(__IdUnidadeDeMedidaDaOrdemDeCompra, value)) return;
                     __IdUnidadeDeMedidaDaOrdemDeCompra = value;
-                    OnPropertyChanged(ib.IdUnidadeDeMedidaDaOrdemDeCompra);
+                    OnPropertyChanged(NomesDePropriedades.IdUnidadeDeMedidaDaOrdemDeCompra);
                 }
             }
 
@@ -1848,7 +1848,7 @@ namespace Domain.bo
                 {
                     if (Object.Equals(__ClassificacaoContabil, value)) return;
                     __ClassificacaoContabil = value;
-                    OnPropertyChanged(ib.ClassificacaoContabil);
+                    OnPropertyChanged(NomesDePropriedades.ClassificacaoContabil);
                 }
             }
 
@@ -1860,7 +1860,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__ValorNaoReembolsavel, value)) return;
                     __ValorNaoReembolsavel = value;
-                    OnPropertyChanged(ib.ValorNaoReembolsavel);
+                    OnPropertyChanged(NomesDePropriedades.ValorNaoReembolsavel);
                 }
             }
 
@@ -1872,7 +1872,7 @@ namespace Domain.bo
                 {
                     if (Object.Equals(itemDeEstoque, value)) return;
                     itemDeEstoque = value;
-                    OnPropertyChanged(ib.ItemDeEstoque);
+                    OnPropertyChanged(NomesDePropriedades.ItemDeEstoque);
                     IdItem = itemDeEstoque == null ? (int?)null : itemDeEstoque.Id;
                 }
             }
@@ -1885,9 +1885,9 @@ namespace Domain.bo
                 {
                     if (Object.Equals(unidadeDeMedida, value)) return;
                     unidadeDeMedida = value;
-                    OnPropertyChanged(ib.AbreviaturaDaUnidade);
-                    OnPropertyChanged(ib.PesoEmKg);
-                    OnPropertyChanged(ib.UnidadeDeMedida);
+                    OnPropertyChanged(NomesDePropriedades.AbreviaturaDaUnidade);
+                    OnPropertyChanged(NomesDePropriedades.PesoEmKg);
+                    OnPropertyChanged(NomesDePropriedades.UnidadeDeMedida);
                     IdUnidade = unidadeDeMedida == null ? (int?)null : unidadeDeMedida.Id;
                 }
             }
@@ -1900,7 +1900,7 @@ namespace Domain.bo
                 {
                     if (String.Equals(__GTINDoProduto, value)) return;
                     __GTINDoProduto = value;
-                    OnPropertyChanged(ib.GTINDoProduto);
+                    OnPropertyChanged(NomesDePropriedades.GTINDoProduto);
                 }
             }
 
@@ -2111,7 +2111,7 @@ namespace Domain.bo
                 {
                     if (__Id == value) return;
                     __Id = value;
-                    OnPropertyChanged(ib.Id);
+                    OnPropertyChanged(NomesDePropriedades.Id);
                 }
             }
 
@@ -2123,7 +2123,7 @@ namespace Domain.bo
                 {
                     if (object.Equals(__TimeStamp, value)) return;
                     __TimeStamp = value;
-                    OnPropertyChanged(ib.TimeStamp);
+                    OnPropertyChanged(NomesDePropriedades.TimeStamp);
                 }
             }
 
@@ -2135,7 +2135,7 @@ namespace Domain.bo
                 {
                     if (__IdNota == value) return;
                     __IdNota = value;
-                    OnPropertyChanged(ib.IdNota);
+                    OnPropertyChanged(NomesDePropriedades.IdNota);
                 }
             }
 
@@ -2147,7 +2147,7 @@ namespace Domain.bo
                 {
                     if (String.Equals(__NomeDoImposto, value)) return;
                     __NomeDoImposto = value;
-                    OnPropertyChanged(ib.NomeDoImposto);
+                    OnPropertyChanged(NomesDePropriedades.NomeDoImposto);
                 }
             }
 
@@ -2159,7 +2159,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__Percentagem, value)) return;
                     __Percentagem = value;
-                    OnPropertyChanged(ib.Percentagem);
+                    OnPropertyChanged(NomesDePropriedades.Percentagem);
                 }
             }
 
@@ -2171,7 +2171,7 @@ namespace Domain.bo
                 {
                     if (Decimal.Equals(__Valor, value)) return;
                     __Valor = value;
-                    OnPropertyChanged(ib.Valor);
+                    OnPropertyChanged(NomesDePropriedades.Valor);
                 }
             }
 

@@ -26,7 +26,7 @@ namespace Domain.entity
                 if (id == value)
                     return;
                 id = value;
-                AlteraEstado(ib.Id);
+                AlteraEstado(NomesDePropriedades.Id);
             }
         }
 
@@ -46,7 +46,7 @@ namespace Domain.entity
                     return;
 
                 timeStamp = value;
-                AlteraEstado(ib.TimeStamp);
+                AlteraEstado(NomesDePropriedades.TimeStamp);
             }
         }
 
@@ -63,7 +63,7 @@ namespace Domain.entity
                     return;
 
                 nome = value;
-                AlteraEstado(ib.Nome);
+                AlteraEstado(NomesDePropriedades.Nome);
             }
         }
 
@@ -79,7 +79,7 @@ namespace Domain.entity
                     return;
 
                 idUsuario = value;
-                AlteraEstado(ib.IdUsuario);
+                AlteraEstado(NomesDePropriedades.IdUsuario);
             }
         }
 
@@ -96,7 +96,7 @@ namespace Domain.entity
                 // above compares ticks only and ignores Kind.
                 dataAlteracao = DateTime.SpecifyKind(value, DateTimeKind.Utc);
 
-                AlteraEstado(ib.DataAlteracao);
+                AlteraEstado(NomesDePropriedades.DataAlteracao);
             }
         }
 
@@ -115,7 +115,7 @@ namespace Domain.entity
                     return;
 
                 considerarOrdensDeCompra = value;
-                AlteraEstado(ib.ConsiderarOrdensDeCompra);
+                AlteraEstado(NomesDePropriedades.ConsiderarOrdensDeCompra);
             }
         }
 
@@ -131,7 +131,7 @@ namespace Domain.entity
                     return;
 
                 considerarServicosAFaturar = value;
-                AlteraEstado(ib.ConsiderarServicosAFaturar);
+                AlteraEstado(NomesDePropriedades.ConsiderarServicosAFaturar);
             }
         }
 
@@ -147,7 +147,7 @@ namespace Domain.entity
                     return;
 
                 considerarContasAPagarVencidas = value;
-                AlteraEstado(ib.ConsiderarContasAPagarVencidas);
+                AlteraEstado(NomesDePropriedades.ConsiderarContasAPagarVencidas);
             }
         }
 
@@ -163,7 +163,7 @@ namespace Domain.entity
                     return;
 
                 considerarContasAReceberVencidas = value;
-                AlteraEstado(ib.ConsiderarContasAReceberVencidas);
+                AlteraEstado(NomesDePropriedades.ConsiderarContasAReceberVencidas);
             }
         }
 
@@ -183,7 +183,7 @@ namespace Domain.entity
                     return;
 
                 criterioVencimento = value;
-                AlteraEstado(ib.CriterioVencimento);
+                AlteraEstado(NomesDePropriedades.CriterioVencimento);
             }
         }
 
@@ -201,7 +201,7 @@ namespace Domain.entity
                     return;
 
                 nomeDoUsuario = value;
-                AlteraEstado(ib.NomeDoUsuario);
+                AlteraEstado(NomesDePropriedades.NomeDoUsuario);
             }
         }
 
@@ -220,7 +220,7 @@ namespace Domain.entity
                     return;
 
                 itens = value;
-                AlteraEstado(ib.Itens);
+                AlteraEstado(NomesDePropriedades.Itens);
             }
         }
     }

@@ -1,10 +1,9 @@
-#pragma warning disable CS8981 // the key class keeps the short lower-case name the BOs use
 namespace Domain
 {
 	/// <summary>
 	/// Names of the properties of the BOs and entities, as passed to their change notification.
 	/// </summary>
-	public static class ib
+	public static class NomesDePropriedades
 	{
 		public const string AbreviaturaDaUnidade = nameof(AbreviaturaDaUnidade);
 		public const string Ano = nameof(Ano);

@@ -3,7 +3,7 @@ namespace Domain.Servicos
 	/// <summary>
 	/// Names of the properties of the service BOs, as passed to their change notification.
 	/// </summary>
-	public static class ProprieadadesBO
+	public static class PropriedadesBO
 	{
 		public const string Codigo = nameof(Codigo);
 		public const string Descricao = nameof(Descricao);
