@@ -72,7 +72,7 @@ namespace Domain.Financeiro {
                 if (this.tipo == value)
                     return;
                 this.tipo = value;
-                this.Notify((object)nameof(Tipo));
+                this.Notify(nameof(Tipo));
             }
         }
 
@@ -82,7 +82,7 @@ namespace Domain.Financeiro {
                 if (this.dataVencimento == value)
                     return;
                 this.dataVencimento = value;
-                this.Notify((object)nameof(DataVencimento));
+                this.Notify(nameof(DataVencimento));
             }
         }
 
@@ -92,7 +92,7 @@ namespace Domain.Financeiro {
                 if (this.dataFluxoDeCaixa == value)
                     return;
                 this.dataFluxoDeCaixa = value;
-                this.Notify((object)nameof(DataFluxoDeCaixa));
+                this.Notify(nameof(DataFluxoDeCaixa));
             }
         }
 
@@ -102,7 +102,7 @@ namespace Domain.Financeiro {
                 if (this.valorPrincipal == value)
                     return;
                 this.valorPrincipal = value;
-                this.Notify((object)nameof(ValorPrincipal));
+                this.Notify(nameof(ValorPrincipal));
                 this.CalculaValores();
             }
         }
@@ -113,7 +113,7 @@ namespace Domain.Financeiro {
                 if (this.valorDosJurosAReceber == value)
                     return;
                 this.valorDosJurosAReceber = value;
-                this.Notify((object)nameof(ValorDosJurosAReceber));
+                this.Notify(nameof(ValorDosJurosAReceber));
                 this.CalculaValores();
             }
         }
@@ -124,7 +124,7 @@ namespace Domain.Financeiro {
                 if (this.valorDaMultaAReceber == value)
                     return;
                 this.valorDaMultaAReceber = value;
-                this.Notify((object)nameof(ValorDaMultaAReceber));
+                this.Notify(nameof(ValorDaMultaAReceber));
                 this.CalculaValores();
             }
         }
@@ -135,7 +135,7 @@ namespace Domain.Financeiro {
                 if (this.valorDeOutrosAcrescimosAReceber == value)
                     return;
                 this.valorDeOutrosAcrescimosAReceber = value;
-                this.Notify((object)nameof(ValorDeOutrosAcrescimosAReceber));
+                this.Notify(nameof(ValorDeOutrosAcrescimosAReceber));
                 this.CalculaValores();
             }
         }
@@ -146,7 +146,7 @@ namespace Domain.Financeiro {
                 if (this.valorDosDescontosAAplicar == value)
                     return;
                 this.valorDosDescontosAAplicar = value;
-                this.Notify((object)nameof(ValorDosDescontosAAplicar));
+                this.Notify(nameof(ValorDosDescontosAAplicar));
                 this.CalculaValores();
             }
         }
@@ -157,7 +157,7 @@ namespace Domain.Financeiro {
                 if (this.valorDaVariacaoCambial == value)
                     return;
                 this.valorDaVariacaoCambial = value;
-                this.Notify((object)nameof(ValorDaVariacaoCambial));
+                this.Notify(nameof(ValorDaVariacaoCambial));
                 this.CalculaValores();
             }
         }
@@ -170,9 +170,9 @@ namespace Domain.Financeiro {
                 this.idEmpresa = value;
                 // The cached company is dropped before the notices, so the next read of Empresa
                 // loads the record for the new id.
-                this.empresa = (EmpresaBO)null;
-                this.Notify((object)nameof(Empresa));
-                this.Notify((object)nameof(IdEmpresa));
+                this.empresa = null;
+                this.Notify(nameof(Empresa));
+                this.Notify(nameof(IdEmpresa));
             }
         }
 
@@ -184,9 +184,9 @@ namespace Domain.Financeiro {
                 this.idCliente = value;
                 // The cached customer is dropped before the notices, so the next read of Cliente
                 // loads the record for the new id.
-                this.cliente = (ClienteFornecedorBO)null;
-                this.Notify((object)nameof(Cliente));
-                this.Notify((object)nameof(IdCliente));
+                this.cliente = null;
+                this.Notify(nameof(Cliente));
+                this.Notify(nameof(IdCliente));
             }
         }
 
@@ -196,7 +196,7 @@ namespace Domain.Financeiro {
                 if (this.numeroDocumento == value)
                     return;
                 this.numeroDocumento = value;
-                this.Notify((object)nameof(NumeroDocumento));
+                this.Notify(nameof(NumeroDocumento));
             }
         }
 
@@ -206,7 +206,7 @@ namespace Domain.Financeiro {
                 if (this.numeroParcela == value)
                     return;
                 this.numeroParcela = value;
-                this.Notify((object)nameof(NumeroParcela));
+                this.Notify(nameof(NumeroParcela));
             }
         }
 
@@ -216,7 +216,7 @@ namespace Domain.Financeiro {
                 if (this.dataLiquidacao == value)
                     return;
                 this.dataLiquidacao = value;
-                this.Notify((object)nameof(DataLiquidacao));
+                this.Notify(nameof(DataLiquidacao));
             }
         }
 
@@ -226,7 +226,7 @@ namespace Domain.Financeiro {
                 if (this.observacoes == value)
                     return;
                 this.observacoes = value;
-                this.Notify((object)nameof(Observacoes));
+                this.Notify(nameof(Observacoes));
             }
         }
 
@@ -236,7 +236,7 @@ namespace Domain.Financeiro {
                 if (this.dataRecebimento == value)
                     return;
                 this.dataRecebimento = value;
-                this.Notify((object)nameof(DataRecebimento));
+                this.Notify(nameof(DataRecebimento));
             }
         }
 
@@ -246,7 +246,7 @@ namespace Domain.Financeiro {
                 if (this.idContaCorrente == value)
                     return;
                 this.idContaCorrente = value;
-                this.Notify((object)nameof(IdContaCorrente));
+                this.Notify(nameof(IdContaCorrente));
             }
         }
 
@@ -256,7 +256,7 @@ namespace Domain.Financeiro {
                 if (this.nfEntrada == value)
                     return;
                 this.nfEntrada = value;
-                this.Notify((object)nameof(NfEntrada));
+                this.Notify(nameof(NfEntrada));
             }
         }
 
@@ -266,7 +266,7 @@ namespace Domain.Financeiro {
                 if (this.dataEmissao == value)
                     return;
                 this.dataEmissao = value;
-                this.Notify((object)nameof(DataEmissao));
+                this.Notify(nameof(DataEmissao));
             }
         }
 
@@ -276,7 +276,7 @@ namespace Domain.Financeiro {
                 if (this.idMovimentacaoFinanceira == value)
                     return;
                 this.idMovimentacaoFinanceira = value;
-                this.Notify((object)nameof(IdMovimentacaoFinanceira));
+                this.Notify(nameof(IdMovimentacaoFinanceira));
             }
         }
 
@@ -286,7 +286,7 @@ namespace Domain.Financeiro {
                 if (this.idAnoAgricola == value)
                     return;
                 this.idAnoAgricola = value;
-                this.Notify((object)nameof(IdAnoAgricola));
+                this.Notify(nameof(IdAnoAgricola));
             }
         }
 
@@ -296,7 +296,7 @@ namespace Domain.Financeiro {
                 if (this.idUnidadeDeNegocio == value)
                     return;
                 this.idUnidadeDeNegocio = value;
-                this.Notify((object)nameof(IdUnidadeDeNegocio));
+                this.Notify(nameof(IdUnidadeDeNegocio));
             }
         }
 
@@ -308,11 +308,11 @@ namespace Domain.Financeiro {
                 this.idFatura = value;
                 // The cached invoice and entry are dropped before the notices, so the next reads
                 // query the new id. A null id makes Fatura return null without a query.
-                this.fatura = (FaturaBO)null;
-                this.lancamentoContabil = (LancamentoContabilBO)null;
-                this.Notify((object)nameof(LancamentoContabil));
-                this.Notify((object)nameof(Fatura));
-                this.Notify((object)nameof(IdFatura));
+                this.fatura = null;
+                this.lancamentoContabil = null;
+                this.Notify(nameof(LancamentoContabil));
+                this.Notify(nameof(Fatura));
+                this.Notify(nameof(IdFatura));
             }
         }
 
@@ -322,9 +322,9 @@ namespace Domain.Financeiro {
                 if (this.origem == value)
                     return;
                 this.origem = value;
-                this.lancamentoContabil = (LancamentoContabilBO)null;
-                this.Notify((object)nameof(LancamentoContabil));
-                this.Notify((object)nameof(Origem));
+                this.lancamentoContabil = null;
+                this.Notify(nameof(LancamentoContabil));
+                this.Notify(nameof(Origem));
             }
         }
 
@@ -334,9 +334,9 @@ namespace Domain.Financeiro {
                 if (this.idOrigem == value)
                     return;
                 this.idOrigem = value;
-                this.lancamentoContabil = (LancamentoContabilBO)null;
-                this.Notify((object)nameof(LancamentoContabil));
-                this.Notify((object)nameof(IdOrigem));
+                this.lancamentoContabil = null;
+                this.Notify(nameof(LancamentoContabil));
+                this.Notify(nameof(IdOrigem));
             }
         }
 
@@ -346,7 +346,7 @@ namespace Domain.Financeiro {
                 if (this.idMoeda == value)
                     return;
                 this.idMoeda = value;
-                this.Notify((object)nameof(IdMoeda));
+                this.Notify(nameof(IdMoeda));
             }
         }
 
@@ -356,7 +356,7 @@ namespace Domain.Financeiro {
                 if (this.numeroDaLiquidacao == value)
                     return;
                 this.numeroDaLiquidacao = value;
-                this.Notify((object)nameof(NumeroDaLiquidacao));
+                this.Notify(nameof(NumeroDaLiquidacao));
             }
         }
 
@@ -366,7 +366,7 @@ namespace Domain.Financeiro {
                 if (this.numeroDaDotacao == value)
                     return;
                 this.numeroDaDotacao = value;
-                this.Notify((object)nameof(NumeroDaDotacao));
+                this.Notify(nameof(NumeroDaDotacao));
             }
         }
 
@@ -376,7 +376,7 @@ namespace Domain.Financeiro {
                 if (this.dataDoUltimoRecebimento == value)
                     return;
                 this.dataDoUltimoRecebimento = value;
-                this.Notify((object)nameof(DataDoUltimoRecebimento));
+                this.Notify(nameof(DataDoUltimoRecebimento));
             }
         }
 
@@ -386,7 +386,7 @@ namespace Domain.Financeiro {
                 if (this.valorPrincipalRecebido == value)
                     return;
                 this.valorPrincipalRecebido = value;
-                this.Notify((object)nameof(ValorPrincipalRecebido));
+                this.Notify(nameof(ValorPrincipalRecebido));
                 this.CalculaValores();
             }
         }
@@ -397,7 +397,7 @@ namespace Domain.Financeiro {
                 if (this.valorDosDescontosAplicados == value)
                     return;
                 this.valorDosDescontosAplicados = value;
-                this.Notify((object)nameof(ValorDosDescontosAplicados));
+                this.Notify(nameof(ValorDosDescontosAplicados));
                 this.CalculaValores();
             }
         }
@@ -408,7 +408,7 @@ namespace Domain.Financeiro {
                 if (this.valorDaMultaRecebida == value)
                     return;
                 this.valorDaMultaRecebida = value;
-                this.Notify((object)nameof(ValorDaMultaRecebida));
+                this.Notify(nameof(ValorDaMultaRecebida));
                 this.CalculaValores();
             }
         }
@@ -419,7 +419,7 @@ namespace Domain.Financeiro {
                 if (this.valorDosJurosRecebidos == value)
                     return;
                 this.valorDosJurosRecebidos = value;
-                this.Notify((object)nameof(ValorDosJurosRecebidos));
+                this.Notify(nameof(ValorDosJurosRecebidos));
                 this.CalculaValores();
             }
         }
@@ -430,7 +430,7 @@ namespace Domain.Financeiro {
                 if (this.valorDeOutrosAcrescimosRecebidos == value)
                     return;
                 this.valorDeOutrosAcrescimosRecebidos = value;
-                this.Notify((object)nameof(ValorDeOutrosAcrescimosRecebidos));
+                this.Notify(nameof(ValorDeOutrosAcrescimosRecebidos));
                 this.CalculaValores();
             }
         }
@@ -441,7 +441,7 @@ namespace Domain.Financeiro {
                 if (this.valorDaVariacaoCambialRecebida == value)
                     return;
                 this.valorDaVariacaoCambialRecebida = value;
-                this.Notify((object)nameof(ValorDaVariacaoCambialRecebida));
+                this.Notify(nameof(ValorDaVariacaoCambialRecebida));
                 this.CalculaValores();
             }
         }
@@ -452,7 +452,7 @@ namespace Domain.Financeiro {
                 if (this.valorRecebido == value)
                     return;
                 this.valorRecebido = value;
-                this.Notify((object)nameof(ValorRecebido));
+                this.Notify(nameof(ValorRecebido));
             }
         }
 
@@ -462,7 +462,7 @@ namespace Domain.Financeiro {
                 if (this.valorPrincipalAReceber == value)
                     return;
                 this.valorPrincipalAReceber = value;
-                this.Notify((object)nameof(ValorPrincipalAReceber));
+                this.Notify(nameof(ValorPrincipalAReceber));
             }
         }
 
@@ -472,7 +472,7 @@ namespace Domain.Financeiro {
                 if (this.valorDaVariacaoCambialAReceber == value)
                     return;
                 this.valorDaVariacaoCambialAReceber = value;
-                this.Notify((object)nameof(ValorDaVariacaoCambialAReceber));
+                this.Notify(nameof(ValorDaVariacaoCambialAReceber));
             }
         }
 
@@ -482,7 +482,7 @@ namespace Domain.Financeiro {
                 if (this.valor == value)
                     return;
                 this.valor = value;
-                this.Notify((object)nameof(Valor));
+                this.Notify(nameof(Valor));
             }
         }
 
@@ -492,7 +492,7 @@ namespace Domain.Financeiro {
                 if (this.valorDosDescontos == value)
                     return;
                 this.valorDosDescontos = value;
-                this.Notify((object)nameof(ValorDosDescontos));
+                this.Notify(nameof(ValorDosDescontos));
             }
         }
 
@@ -502,7 +502,7 @@ namespace Domain.Financeiro {
                 if (this.valorDaMulta == value)
                     return;
                 this.valorDaMulta = value;
-                this.Notify((object)nameof(ValorDaMulta));
+                this.Notify(nameof(ValorDaMulta));
             }
         }
 
@@ -512,7 +512,7 @@ namespace Domain.Financeiro {
                 if (this.valorDosJuros == value)
                     return;
                 this.valorDosJuros = value;
-                this.Notify((object)nameof(ValorDosJuros));
+                this.Notify(nameof(ValorDosJuros));
             }
         }
 
@@ -522,7 +522,7 @@ namespace Domain.Financeiro {
                 if (this.valorDeOutrosAcrescimos == value)
                     return;
                 this.valorDeOutrosAcrescimos = value;
-                this.Notify((object)nameof(ValorDeOutrosAcrescimos));
+                this.Notify(nameof(ValorDeOutrosAcrescimos));
             }
         }
 
@@ -532,7 +532,7 @@ namespace Domain.Financeiro {
                 if (this.saldoAReceber == value)
                     return;
                 this.saldoAReceber = value;
-                this.Notify((object)nameof(SaldoAReceber));
+                this.Notify(nameof(SaldoAReceber));
             }
         }
 
@@ -542,7 +542,7 @@ namespace Domain.Financeiro {
                 if (this.codigoDoTipoDeDocumento == value)
                     return;
                 this.codigoDoTipoDeDocumento = value;
-                this.Notify((object)nameof(CodigoDoTipoDeDocumento));
+                this.Notify(nameof(CodigoDoTipoDeDocumento));
             }
         }
 
@@ -552,7 +552,7 @@ namespace Domain.Financeiro {
                 if (this.isProtestar == value)
                     return;
                 this.isProtestar = value;
-                this.Notify((object)nameof(IsProtestar));
+                this.Notify(nameof(IsProtestar));
             }
         }
 
@@ -562,7 +562,7 @@ namespace Domain.Financeiro {
                 if (this.diasProtesto == value)
                     return;
                 this.diasProtesto = value;
-                this.Notify((object)nameof(DiasProtesto));
+                this.Notify(nameof(DiasProtesto));
             }
         }
 
@@ -586,7 +586,7 @@ namespace Domain.Financeiro {
             get {
                 if (this.cliente != null)
                     return this.cliente;
-                this.cliente = this.repositorio.ClientesFornecedores.Consulta(this.idCliente) ?? throw new Exception(string.Format("Cliente {0} não encontrado!", (object)this.idCliente));
+                this.cliente = this.repositorio.ClientesFornecedores.Consulta(this.idCliente) ?? throw new Exception(string.Format("Cliente {0} não encontrado!", this.idCliente));
                 this.cliente.Repositorio = this.repositorio;
                 return this.cliente;
             }
@@ -619,28 +619,28 @@ namespace Domain.Financeiro {
                 // When the invoice has no entry of its own, entries are searched in order: service
                 // invoices, then service receipts, then debit notes. The first non-empty list is
                 // merged into one entry.
-                List<LancamentoContabilBO> list1 = this.repositorio.LancamentosContabeis.ListaLancamentosDeContaAReceberVinculadasANotasFiscaisDeServicos(this.IdFatura);
-                if (list1.Any<LancamentoContabilBO>()) {
-                    this.lancamentoContabil = new LancamentoContabilFacilities().ConsolidaLancamentos(list1);
+                List<LancamentoContabilBO> lancamentosDeNotasDeServicos = this.repositorio.LancamentosContabeis.ListaLancamentosDeContaAReceberVinculadasANotasFiscaisDeServicos(this.IdFatura);
+                if (lancamentosDeNotasDeServicos.Any<LancamentoContabilBO>()) {
+                    this.lancamentoContabil = new LancamentoContabilFacilities().ConsolidaLancamentos(lancamentosDeNotasDeServicos);
                     // The merged entry's Valor is set to the sum of its debits. The proportional
                     // split in ContabilizaBaixa divides by this total.
-                    this.lancamentoContabil.Valor = new Decimal?(this.lancamentoContabil.Debitos.Sum<LancamentoContabilBO.Partida>((Func<LancamentoContabilBO.Partida, Decimal>)(d => d.ValorDebito.Value)));
+                    this.lancamentoContabil.Valor = new Decimal?(this.lancamentoContabil.Debitos.Sum<LancamentoContabilBO.Partida>(d => d.ValorDebito.Value));
                     this.lancamentoContabil.Repositorio = this.repositorio;
                     return this.lancamentoContabil;
                 }
-                List<LancamentoContabilBO> list2 = this.repositorio.LancamentosContabeis.ListaLancamentosDeContaAReceberVinculadasARecibosDeServicos(this.IdFatura);
-                if (list2.Any<LancamentoContabilBO>()) {
-                    this.lancamentoContabil = new LancamentoContabilFacilities().ConsolidaLancamentos(list2);
-                    this.lancamentoContabil.Valor = new Decimal?(this.lancamentoContabil.Debitos.Sum<LancamentoContabilBO.Partida>((Func<LancamentoContabilBO.Partida, Decimal>)(d => d.ValorDebito.Value)));
+                List<LancamentoContabilBO> lancamentosDeRecibosDeServicos = this.repositorio.LancamentosContabeis.ListaLancamentosDeContaAReceberVinculadasARecibosDeServicos(this.IdFatura);
+                if (lancamentosDeRecibosDeServicos.Any<LancamentoContabilBO>()) {
+                    this.lancamentoContabil = new LancamentoContabilFacilities().ConsolidaLancamentos(lancamentosDeRecibosDeServicos);
+                    this.lancamentoContabil.Valor = new Decimal?(this.lancamentoContabil.Debitos.Sum<LancamentoContabilBO.Partida>(d => d.ValorDebito.Value));
                     this.lancamentoContabil.Repositorio = this.repositorio;
                     return this.lancamentoContabil;
                 }
-                List<LancamentoContabilBO> list3 = this.repositorio.LancamentosContabeis.ListaLancamentosDeNotaDeDebito(this.IdFatura);
-                if (!list3.Any<LancamentoContabilBO>())
-                    return (LancamentoContabilBO)null;
-                this.lancamentoContabil = new LancamentoContabilFacilities().ConsolidaLancamentos(list3);
+                List<LancamentoContabilBO> lancamentosDeNotaDeDebito = this.repositorio.LancamentosContabeis.ListaLancamentosDeNotaDeDebito(this.IdFatura);
+                if (!lancamentosDeNotaDeDebito.Any<LancamentoContabilBO>())
+                    return null;
+                this.lancamentoContabil = new LancamentoContabilFacilities().ConsolidaLancamentos(lancamentosDeNotaDeDebito);
                 this.lancamentoContabil.Repositorio = this.repositorio;
-                this.lancamentoContabil.Valor = new Decimal?(this.lancamentoContabil.Debitos.Sum<LancamentoContabilBO.Partida>((Func<LancamentoContabilBO.Partida, Decimal>)(d => d.ValorDebito.Value)));
+                this.lancamentoContabil.Valor = new Decimal?(this.lancamentoContabil.Debitos.Sum<LancamentoContabilBO.Partida>(d => d.ValorDebito.Value));
                 return this.lancamentoContabil;
             }
         }
@@ -649,12 +649,11 @@ namespace Domain.Financeiro {
             get {
                 if (this.fatura != null)
                     return this.fatura;
-                int? idFatura = this.idFatura;
-                if (!idFatura.HasValue)
-                    return (FaturaBO)null;
+                if (!this.idFatura.HasValue)
+                    return null;
                 this.fatura = this.repositorio.Faturas.ConsultaFatura(this.idFatura.Value);
                 if (this.fatura == null)
-                    return (FaturaBO)null;
+                    return null;
                 this.fatura.Repositorio = this.repositorio;
                 return this.fatura;
             }
@@ -733,28 +732,28 @@ namespace Domain.Financeiro {
             // and outgoing-invoice checks. Titles linked to an invoice or an outgoing invoice can
             // only be removed through that document.
             if (this.ValorRecebido > Decimal.Zero)
-                throw new Exception(string.Format("O título {0} já foi recebido!", (object)this.Id));
+                throw new Exception(string.Format("O título {0} já foi recebido!", this.Id));
             if (this.IdFatura.HasValue)
-                throw new Exception(string.Format("O título {0} deve ser excluído através da respectiva fatura!", (object)this.Id));
+                throw new Exception(string.Format("O título {0} deve ser excluído através da respectiva fatura!", this.Id));
             if (this.Origem == "NF Saída")
-                throw new Exception(string.Format("O título {0} deve ser excluído através da respectiva nota fiscal-fatura!", (object)this.Id));
+                throw new Exception(string.Format("O título {0} deve ser excluído através da respectiva nota fiscal-fatura!", this.Id));
         }
 
         public LancamentoContabilBO ContabilizaBaixa(RecebimentoDeTitulo recebimento) {
             // This also loads and caches the title's entry. Every later step reads its debits,
             // total and IdAnoAgricola.
             if (this.LancamentoContabil == null)
-                throw new Exception(string.Format("Lançamento contábil do título {0} não encontrada!", (object)this.Id));
-            ContaContabilBO conta1 = this.repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_ADIANTAMENTOS_DE_CLIENTES");
-            ContaContabilBO conta2 = this.repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_ADIANTAMENTOS_DE_CLIENTES_PGTO_DESPESAS");
-            // Only both parameters missing is an error. The choice at line 723 relies on at least
+                throw new Exception(string.Format("Lançamento contábil do título {0} não encontrada!", this.Id));
+            ContaContabilBO contaDeAdiantamentosDeClientes = this.repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_ADIANTAMENTOS_DE_CLIENTES");
+            ContaContabilBO contaDeAdiantamentosParaDespesas = this.repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_ADIANTAMENTOS_DE_CLIENTES_PGTO_DESPESAS");
+            // Only both parameters missing is an error. The account choice below relies on at least
             // one of them being non-null.
-            if (conta1 == null && conta2 == null)
+            if (contaDeAdiantamentosDeClientes == null && contaDeAdiantamentosParaDespesas == null)
                 throw new Exception("A conta contábil de adiantamentos de clientes não foi encontrada. Verifique se o seu código reduzido foi informado na tela de parâmetros e se a mesma existe no plano de contas!");
 
             LancamentoContabilBO lancamentoContabil = new LancamentoContabilBO() {
                 DataReferencia = new DateTime?(recebimento.DataRecebimento),
-                Historico = string.Format("BAIXA DE TÍTULO POR CONTA DE ADIANTAMENTO {0} VENC.{1:dd/MM/yyyy} {2} {3}", (object)this.Cliente.Nome, (object)this.DataVencimento, string.IsNullOrEmpty(recebimento.NumeroDocumento) ? (object)string.Empty : (object)(" DOC." + recebimento.NumeroDocumento), (object)this.Observacoes),
+                Historico = string.Format("BAIXA DE TÍTULO POR CONTA DE ADIANTAMENTO {0} VENC.{1:dd/MM/yyyy} {2} {3}", this.Cliente.Nome, this.DataVencimento, string.IsNullOrEmpty(recebimento.NumeroDocumento) ? string.Empty : " DOC." + recebimento.NumeroDocumento, this.Observacoes),
                 IdAnoAgricola = this.LancamentoContabil.IdAnoAgricola,
                 IdEmpresa = this.IdEmpresa,
                 IdOrigem = new int?(recebimento.Id),
@@ -767,7 +766,7 @@ namespace Domain.Financeiro {
             // The origin is the largest debit of the title's entry; on a tie, the first such debit
             // wins. Max throws when the entry has no debits, and ValorDebito.Value throws when a
             // debit has no value.
-            decimal valorDoMaiorDebito = this.LancamentoContabil.Debitos.Max<LancamentoContabilBO.Partida>((Func<LancamentoContabilBO.Partida, Decimal>)(d => d.ValorDebito.Value));
+            decimal valorDoMaiorDebito = this.LancamentoContabil.Debitos.Max<LancamentoContabilBO.Partida>(d => d.ValorDebito.Value);
             LancamentoContabilBO.Partida partidaDeOrigem = this.LancamentoContabil.Debitos.FirstOrDefault<LancamentoContabilBO.Partida>(p => p.ValorDebito.Value == valorDoMaiorDebito);
 
             LancamentoContabilBO.Partida partidaCredito = new LancamentoContabilBO.Partida() {
@@ -782,9 +781,9 @@ namespace Domain.Financeiro {
             // is preferred. Otherwise the plain advance account is preferred. Either one falls
             // back to the other, so one configured account is enough.
             if (this.Fatura != null && this.Fatura.Itens.Any<FaturaBO.Item>(i => i.TipoDeOrigem == "NOTA DE DÉBITO"))
-                contaDeAdiantamento = conta2 ?? conta1;
+                contaDeAdiantamento = contaDeAdiantamentosParaDespesas ?? contaDeAdiantamentosDeClientes;
             else
-                contaDeAdiantamento = conta1 ?? conta2;
+                contaDeAdiantamento = contaDeAdiantamentosDeClientes ?? contaDeAdiantamentosParaDespesas;
 
             LancamentoContabilBO.Partida partidaDebito = new LancamentoContabilBO.Partida() {
                 IdClienteFornecedor = new int?(recebimento.IdCliente),
@@ -796,10 +795,8 @@ namespace Domain.Financeiro {
             // Both sides are adjusted against the new entry's Valor, which is
             // recebimento.ValorRecebido. The credit alone is only a rounded share of it. This runs
             // before Valida, so the check sees the adjusted partidas.
-            decimal? nullable = lancamentoContabil.Valor;
-            lancamentoContabil.AjustaDebitos(nullable.Value);
-            nullable = lancamentoContabil.Valor;
-            lancamentoContabil.AjustaCreditos(nullable.Value);
+            lancamentoContabil.AjustaDebitos(lancamentoContabil.Valor.Value);
+            lancamentoContabil.AjustaCreditos(lancamentoContabil.Valor.Value);
             lancamentoContabil.Valida();
             return lancamentoContabil;
         }
