@@ -71,23 +71,23 @@ namespace Domain.ContabilidadeGerencial
                 Valor = faturavel.ValorTotal > faturavel.SaldoFaturamentoAntecipado ? faturavel.SaldoFaturamentoAntecipado : faturavel.ValorTotal
             };
 
-            var partida1 = new LancamentoContabilBO.Partida
+            var partidaDeDebito = new LancamentoContabilBO.Partida
             {
                 IdContaContabil = idContaDebito,
                 ValorDebito = lancamentoContabilBO.Valor,
                 IdClienteFornecedor = faturavel.IdSacado
             };
 
-            lancamentoContabilBO.AdicionaPartida(partida1);
+            lancamentoContabilBO.AdicionaPartida(partidaDeDebito);
 
-            var partida2 = new LancamentoContabilBO.Partida
+            var partidaDeCredito = new LancamentoContabilBO.Partida
             {
                 IdContaContabil = faturavel.IdContaDeReceita,
                 IdUnidadeDeNegocios = faturavel.IdUnidadeDeNegocio,
                 ValorCredito = lancamentoContabilBO.Valor
             };
 
-            lancamentoContabilBO.AdicionaPartida(partida2);
+            lancamentoContabilBO.AdicionaPartida(partidaDeCredito);
 
             return lancamentoContabilBO;
         }
@@ -118,7 +118,7 @@ namespace Domain.ContabilidadeGerencial
             // Contracts with a zero value are skipped so no empty debit lines are produced. The
             // debits are not rebalanced here, so the contract values are expected to add up to
             // ValorARatear.
-            foreach (var contrato in rateio.Contratos.Where(c => c.Valor != 0).AsEnumerable())
+            foreach (var contrato in rateio.Contratos.Where(c => c.Valor != 0))
             {
                 partida = new LancamentoContabilBO.Partida
                 {
@@ -319,14 +319,14 @@ namespace Domain.ContabilidadeGerencial
             // supplier credit is added, because that credit's amount is Valor.
             lancamentoContabil.AjustaDebitos(lancamentoContabil.Partidas.ToList(), lancamentoContabil.Valor.Value);
 
-            var partida1 = new LancamentoContabilBO.Partida
+            var partidaDoFornecedor = new LancamentoContabilBO.Partida
             {
                 IdContaContabil = ordem.ContratoDeServico.Fornecedor.IdContaFornecedor.Value,
                 IdClienteFornecedor = ordem.ContratoDeServico.IdFornecedor,
                 ValorCredito = lancamentoContabil.Valor
             };
 
-            lancamentoContabil.AdicionaPartida(partida1);
+            lancamentoContabil.AdicionaPartida(partidaDoFornecedor);
 
             return lancamentoContabil;
         }
@@ -577,9 +577,9 @@ namespace Domain.ContabilidadeGerencial
             // above 0. Otherwise the origin weights are used. DeduzirDescontos picks the weight
             // after discounts.
             if (romaneio.PesoLiquidoFinalDestino > 0)
-                peso = decimal.Round((decimal)(itemDeEstoque.DeduzirDescontos ? romaneio.PesoLiquidoFinalDestino : romaneio.PesoLiquidoDestino));
+                peso = decimal.Round(itemDeEstoque.DeduzirDescontos ? romaneio.PesoLiquidoFinalDestino : romaneio.PesoLiquidoDestino);
             else
-                peso = decimal.Round((decimal)(itemDeEstoque.DeduzirDescontos ? romaneio.PesoLiquidoFinalOrigem : romaneio.PesoLiquidoOrigem));
+                peso = decimal.Round(itemDeEstoque.DeduzirDescontos ? romaneio.PesoLiquidoFinalOrigem : romaneio.PesoLiquidoOrigem);
             
             var lancamentoContabilBO = new LancamentoContabilBO
             {
@@ -1651,13 +1651,13 @@ namespace Domain.ContabilidadeGerencial
                     lancamentoContabilBO.AjustaCreditos(lancamentoContabilBO.Partidas.ToList(), lancamentoContabilBO.Valor.Value);
                 }
 
-                var linhaDeCredito = new LancamentoContabilBO.Partida
+                var linhaDeDebito = new LancamentoContabilBO.Partida
                 {
                     IdContaContabil = grupo.IdContaContabil,
                     ValorDebito = movimentoDeEstoque.Valor
                 };
 
-                lancamentoContabilBO.AdicionaPartida(linhaDeCredito);
+                lancamentoContabilBO.AdicionaPartida(linhaDeDebito);
             }
 
             return lancamentosContabeis;
@@ -1721,7 +1721,7 @@ namespace Domain.ContabilidadeGerencial
                     throw new Exception("Para realizar esta operação é necessário definir a conta de custos no cadastro do grupo de estoque");
                 }
 
-                var linha2 = new LancamentoContabilBO.Partida
+                var linhaDeCusto = new LancamentoContabilBO.Partida
                 {
                     IdCentroDeCustos = aplicacao.IdCentroDeCusto,
                     IdUnidadeDeNegocios = aplicacao.IdUnidadeDeNegocio,
@@ -1730,7 +1730,7 @@ namespace Domain.ContabilidadeGerencial
                     ValorDebito = aplicacao.Valor
                 };
 
-                lancamentoContabilBO.AdicionaPartida(linha2);
+                lancamentoContabilBO.AdicionaPartida(linhaDeCusto);
             }
 
             return lancamentosPorEmpresa.Values.ToList();

@@ -890,19 +890,19 @@ namespace Domain.bo
 
             // Dates are accepted only within 100 years on either side of today. Among other
             // things, this catches the default DateTime value, year 1.
-            int ano = DateTime.Today.Year - 100;
-            int ano1 = DateTime.Today.Year + 100;
-            if (DataDeEntrada.Year < ano || DataDeEntrada.Year > ano1) mensagem.AppendLine("Data de entrada inválida!");
+            int anoMinimo = DateTime.Today.Year - 100;
+            int anoMaximo = DateTime.Today.Year + 100;
+            if (DataDeEntrada.Year < anoMinimo || DataDeEntrada.Year > anoMaximo) mensagem.AppendLine("Data de entrada inválida!");
             // Dates are stored as UTC by their setters but compared here with local
             // DateTime.Today, so a date for today is never in the future whatever the time zone.
             if (DataDeEntrada > DateTime.Today) mensagem.AppendLine("A data de entrada não pode estar no futuro!");
 
-            if (DataDeEmissao.Year < ano || DataDeEmissao.Year > ano1) mensagem.AppendLine("Data de emissão inválida!");
+            if (DataDeEmissao.Year < anoMinimo || DataDeEmissao.Year > anoMaximo) mensagem.AppendLine("Data de emissão inválida!");
             if (DataDeEmissao > DateTime.Today) mensagem.AppendLine("A data de emissão não pode estar no futuro!");
 
             if (DataDeVencimento.HasValue)
             {
-                if (DataDeVencimento.Value.Year < ano || DataDeVencimento.Value.Year > ano1) mensagem.AppendLine("Data de vencimento inválida!");
+                if (DataDeVencimento.Value.Year < anoMinimo || DataDeVencimento.Value.Year > anoMaximo) mensagem.AppendLine("Data de vencimento inválida!");
             }
 
             if (NumeroNotaFiscal == 0 || String.IsNullOrEmpty(SerieNotaFiscal) || SerieNotaFiscal.Trim().Length == 0) mensagem.AppendLine("É necessário informar o número e série da nota fiscal!");
@@ -951,7 +951,7 @@ namespace Domain.bo
             // freight shares in the loop see the item's current taxes, charges and discount.
             foreach (Item item in Itens) item.CalculaValorLiquido();
             ValorTotalDosProdutos = Itens.Select(item => item.Valor).Sum();
-            ValorLiquidoDosItens = Itens.Select(item => item.ValorLiquido).Sum(); ;
+            ValorLiquidoDosItens = Itens.Select(item => item.ValorLiquido).Sum();
 
             ValorLiquido = ValorLiquidoDosItens - ValorDoDesconto - ValorTotalDasRetencoes;
 

@@ -144,26 +144,26 @@ namespace Domain.factory
             // If the basic-unit total is zero, every product gets value 0.
             decimal total = beneficiamento.Produtos.Sum(p => p.QuantidadeEmUnidadesBasicas);
 
-            foreach (var r in beneficiamento.Produtos)
+            foreach (var produto in beneficiamento.Produtos)
             {
                 var saida = new MovimentoDeEstoqueDTO
                 {
                     DataEHora = entrada.DataEHora,
                     DataReferencia = beneficiamento.Data,
                     Historico = entrada.Historico,
-                    IdItem = r.IdItemDeEstoque,
-                    IdLocal = r.IdLocalDeArmazenagem,
+                    IdItem = produto.IdItemDeEstoque,
+                    IdLocal = produto.IdLocalDeArmazenagem,
                     IdOrigem = beneficiamento.Id,
-                    IdUnidadeDeMedida = r.ItemDeEstoque.IdUnidade,
-                    IdUnidadeDeVolume = r.ItemDeEstoque.IdUnidade,
+                    IdUnidadeDeMedida = produto.ItemDeEstoque.IdUnidade,
+                    IdUnidadeDeVolume = produto.ItemDeEstoque.IdUnidade,
                     IdUsuario = idUsuario,
                     Multiplo = 1,
                     Natureza = "ENTRADA",
-                    NumeroDeVolumes = r.Quantidade,
-                    NumeroDoLote = r.NumeroDoLote,
+                    NumeroDeVolumes = produto.Quantidade,
+                    NumeroDoLote = produto.NumeroDoLote,
                     Origem = "Beneficiamento",
-                    Quantidade = r.Quantidade,
-                    Valor = total == 0 ? 0 : Decimal.Round(r.QuantidadeEmUnidadesBasicas / total * entrada.Valor, 2),
+                    Quantidade = produto.Quantidade,
+                    Valor = total == 0 ? 0 : Decimal.Round(produto.QuantidadeEmUnidadesBasicas / total * entrada.Valor, 2),
                 };
 
                 saida.CustoMedio = saida.Quantidade == 0 ? 0 : Decimal.Round(saida.Valor / saida.Quantidade, 4);
@@ -196,16 +196,16 @@ namespace Domain.factory
 
             var saldos = saldosDeEstoque.ToDictionary(s => s.IdItem);
 
-            foreach (var retirad in retirada.Movimentos)
+            foreach (var itemRetirado in retirada.Movimentos)
             {
-                if (!itens.ContainsKey(retirad.IdItem))
-                    throw new Exception($"Material {retirad.NomeDoItem} não encontrado!");
+                if (!itens.ContainsKey(itemRetirado.IdItem))
+                    throw new Exception($"Material {itemRetirado.NomeDoItem} não encontrado!");
 
-                ItemDeEstoqueDTO itemDeEstoque = itens[retirad.IdItem];
+                ItemDeEstoqueDTO itemDeEstoque = itens[itemRetirado.IdItem];
 
                 // An item with no balance gets an empty balance, so its cost and value come from
                 // that empty record's defaults.
-                var saldoDeEstoque = saldos.ContainsKey(retirad.IdItem) ? saldos[retirad.IdItem] : new SaldoDeEstoqueDTO();
+                var saldoDeEstoque = saldos.ContainsKey(itemRetirado.IdItem) ? saldos[itemRetirado.IdItem] : new SaldoDeEstoqueDTO();
 
                 var mov = new MovimentoDeEstoqueDTO
                 {
@@ -213,19 +213,19 @@ namespace Domain.factory
                     DataEHora = DateTime.Now,
                     DataReferencia = retirada.Data,
                     Historico = $"RETIRADA CFME REQUISIÇÃO NR. {retirada.IdRequisicaoDeMaterial}",
-                    IdItem = retirad.IdItem,
+                    IdItem = itemRetirado.IdItem,
                     IdLocal = idLocalDeArmazenagem,
                     IdOrigem = retirada.IdRequisicaoDeMaterial,
-                    IdPesagem = retirad.IdPesagem,
+                    IdPesagem = itemRetirado.IdPesagem,
                     IdUnidadeDeMedida = itemDeEstoque.IdUnidade,
                     IdUnidadeDeVolume = itemDeEstoque.IdUnidade,
                     IdUsuario = idUsuario,
                     Multiplo = 1,
                     Natureza = "SAIDA",
-                    NumeroDeVolumes = retirad.Quantidade,
+                    NumeroDeVolumes = itemRetirado.Quantidade,
                     Origem = "RequisicaoDeMateriais",
-                    Quantidade = retirad.Quantidade,
-                    Valor = retirad.Quantidade >= saldoDeEstoque.Quantidade ? saldoDeEstoque.Valor : Decimal.Round(retirad.Quantidade * saldoDeEstoque.CustoMedio, 2)
+                    Quantidade = itemRetirado.Quantidade,
+                    Valor = itemRetirado.Quantidade >= saldoDeEstoque.Quantidade ? saldoDeEstoque.Valor : Decimal.Round(itemRetirado.Quantidade * saldoDeEstoque.CustoMedio, 2)
                 };
 
                 movimentos.Add(mov);
@@ -244,14 +244,14 @@ namespace Domain.factory
 
             var itens = itensDeEstoque.ToDictionary(i => i.Id);
 
-            foreach (var retirad in devolucao.Movimentos)
+            foreach (var itemDevolvido in devolucao.Movimentos)
             {
-                if (!itens.ContainsKey(retirad.IdItem))
-                    throw new Exception($"Material {retirad.NomeDoItem} não encontrado!");
+                if (!itens.ContainsKey(itemDevolvido.IdItem))
+                    throw new Exception($"Material {itemDevolvido.NomeDoItem} não encontrado!");
 
-                ItemDeEstoqueDTO itemDeEstoque = itens[retirad.IdItem];
+                ItemDeEstoqueDTO itemDeEstoque = itens[itemDevolvido.IdItem];
 
-                var movs = requisicao.Movimentos.Where(m => m.IdItem == retirad.IdItem).ToList();
+                var movs = requisicao.Movimentos.Where(m => m.IdItem == itemDevolvido.IdItem).ToList();
 
                 if (!movs.Any())
                     throw new Exception($"Material {itemDeEstoque.Nome} sem movimento!");
@@ -276,19 +276,19 @@ namespace Domain.factory
                     DataEHora = DateTime.Now,
                     DataReferencia = devolucao.Data,
                     Historico = $"DEVOLUÇÃO CFME REQUISIÇÃO NR. {devolucao.IdRequisicaoDeMaterial}",
-                    IdItem = retirad.IdItem,
+                    IdItem = itemDevolvido.IdItem,
                     IdLocal = requisicao.IdLocalDeArmazenagem,
                     IdOrigem = devolucao.IdRequisicaoDeMaterial,
-                    IdPesagem = retirad.IdPesagem,
+                    IdPesagem = itemDevolvido.IdPesagem,
                     IdUnidadeDeMedida = itemDeEstoque.IdUnidade,
                     IdUnidadeDeVolume = itemDeEstoque.IdUnidade,
                     IdUsuario = idUsuario,
                     Multiplo = 1,
                     Natureza = "ENTRADA",
-                    NumeroDeVolumes = retirad.Quantidade,
+                    NumeroDeVolumes = itemDevolvido.Quantidade,
                     Origem = "RequisicaoDeMateriais",
-                    Quantidade = retirad.Quantidade,
-                    Valor = Decimal.Round(retirad.Quantidade * custoMedio, 2)
+                    Quantidade = itemDevolvido.Quantidade,
+                    Valor = Decimal.Round(itemDevolvido.Quantidade * custoMedio, 2)
                 };
 
                 movimentos.Add(mov);
