@@ -247,9 +247,7 @@ namespace Domain.ContabilidadeGerencial
             // Each assignment goes through its setter, so only the fields that actually differ
             // from the location raise change notifications.
             Ativo = local.Ativo;
-            // The value is converted explicitly to the decimal? property. Whether this can fail
-            // depends on the type of local.Capacidade.
-            Capacidade = (decimal)local.Capacidade;
+            Capacidade = local.Capacidade;
             IdItemDeEstoque = local.IdItemDeEstoque;
             // IdOrigem keeps the livestock location's Id, so the cost centre can be traced back to
             // the location it came from.

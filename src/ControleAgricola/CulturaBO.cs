@@ -148,8 +148,7 @@ namespace Domain.ControleAgricola
             {
                 if (contaCmv != null) return contaCmv;
 
-                var id = idContaCmv;
-                if (!id.HasValue) return null;
+                if (!idContaCmv.HasValue) return null;
 
                 // The lookup result is cached in contaCmv, so the repository is queried at most
                 // once per id until IdContaCmv changes.

@@ -12,7 +12,7 @@ namespace Domain.ControleAgricola
         /// </summary>
         public OrdemDeServicoDTO CriaOrdem()
         {
-            var ordem = new OrdemDeServicoDTO()
+            return new OrdemDeServicoDTO()
                              {
                                  DataDeEmissao = DateTime.Today,
                                  DataExecucaoInicial = DateTime.Today,
@@ -23,7 +23,6 @@ namespace Domain.ControleAgricola
                                  Maquinas = new List<OrdemDeServicoDTO.Maquina>(),
                                  Operadores = new List<OrdemDeServicoDTO.Operador>()
                              };
-            return ordem;
                 
         }
 

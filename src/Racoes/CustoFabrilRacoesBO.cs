@@ -70,8 +70,7 @@ namespace Domain.Racoes
             {
                 // Month is padded to two digits so the number sorts by time: year 2020, month 3
                 // gives 202003.
-                String sAnoMes = string.Format("{0}{1:00}", Ano, Mes);
-                return sAnoMes.ToInt();
+                return string.Format("{0}{1:00}", Ano, Mes).ToInt();
             }
         }
 

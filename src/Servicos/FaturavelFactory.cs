@@ -22,7 +22,7 @@ namespace Domain.Servicos
                 new MyDate().AdicionaDiasUteis(DateTime.Today, origem.DiasVencimentoFaturas);
 
             // IdEmpresa is always 1 in all three factories.
-            var retorno = new FaturavelDTO
+            return new FaturavelDTO
             {
                 DataDeVencimento = dataDeVencimento,
                 Descricao = $"OS {ordemDeServico.NumeroDaOS}",
@@ -43,8 +43,6 @@ namespace Domain.Servicos
                 PlacaOuIdentificacao = ordemDeServico.PlacaOuIdentificacao,
                 DataDeCriacao = ordemDeServico.DataDeFaturamento.Date
             };
-
-            return retorno;
         }
 
         // Criação a partir da taxa de administração em R$
@@ -54,7 +52,7 @@ namespace Domain.Servicos
                 DateTime.Today.AddDays(origem.DiasVencimentoFaturas) :
                 new MyDate().AdicionaDiasUteis(DateTime.Today, origem.DiasVencimentoFaturas);
 
-            var retorno = new FaturavelDTO
+            return new FaturavelDTO
             {
                 DataDeVencimento = dataDeVencimento,
                 Descricao = $"Taxa de administração de {taxaDeAdministracao.NumeroDeVeiculosAtivos} veículos ref. {taxaDeAdministracao.MesDeReferencia}",
@@ -70,8 +68,6 @@ namespace Domain.Servicos
                 NomeDoCentroDeCustos = taxaDeAdministracao.NomeDoCentroDeCustos,
                 Quantidade = taxaDeAdministracao.NumeroDeVeiculosAtivos                
             };
-
-            return retorno;
         }
 
         // Criação a partir do rebate em R$
@@ -88,7 +84,7 @@ namespace Domain.Servicos
             var valorRebateMateriais = decimal.Round(ordemDeServico.ValorDasPecas * (percentagemDeRebateMateriais / 100), 2);
             var valorRebateServicos = decimal.Round(ordemDeServico.ValorDosServicos * (percentagemDeRebateServicos / 100), 2);
             
-            var retorno = new FaturavelDTO
+            return new FaturavelDTO
             {
                 DataDeVencimento = DateTime.Today,
                 Descricao = $"Rebate sobre a OS {orcamento.NumeroDaOS}",
@@ -109,8 +105,6 @@ namespace Domain.Servicos
                 PlacaOuIdentificacao = ordemDeServico.PlacaOuIdentificacao,
                 DataDeCriacao = ordemDeServico.DataDeFaturamento.Date
             };
-
-            return retorno;
         }
     }
 }

@@ -11,11 +11,11 @@ namespace Domain.Servicos
         {
             // The balance due is floored at zero, so advances larger than the note total never
             // produce a negative amount; e.g. total 1.000,00 with advances 1.200,00 gives 0,00.
-            var textoSaldoAPagar = saldoDosAdiantamentos > nota.ValorTotal ? decimal.Zero : nota.ValorTotal - saldoDosAdiantamentos;
+            var saldoAPagar = saldoDosAdiantamentos > nota.ValorTotal ? decimal.Zero : nota.ValorTotal - saldoDosAdiantamentos;
 
             // Each placeholder is replaced in the whole template, so a placeholder that appears
             // more than once is filled everywhere with the same value.
-            var retorno = modelo.Replace("[Numero da Nota]", nota.Id.ToString())
+            return modelo.Replace("[Numero da Nota]", nota.Id.ToString())
                 .Replace("[Data]", nota.DataDeEmissao.ToString("dd/MM/yyyy"))
                 .Replace("[Periodo de Referencia]", nota.PeriodoDeReferencia.Descricao.ToLower())
                 .Replace("[Nome do Emitente]", nota.Empresa.RazaoSocial)
@@ -23,11 +23,9 @@ namespace Domain.Servicos
                 .Replace("[Municipio do Cliente]", nota.Cliente.Municipio.Nome)
                 .Replace("[Estado do Cliente]", nota.Cliente.Municipio.Estado.Sigla)
                 .Replace("[Nome do Contato]", nota.NomeDoContato)
-                .Replace("[Valor]", textoSaldoAPagar.ToString("#,##0.00"))
-                .Replace("[Valor por Extenso]", new ConversorParaExtenso().Converte(textoSaldoAPagar))
-                .Replace("[Quadro de Despesas]", montaQuadroDeDespesas(nota, saldoDosAdiantamentos, textoSaldoAPagar));
-
-            return retorno;
+                .Replace("[Valor]", saldoAPagar.ToString("#,##0.00"))
+                .Replace("[Valor por Extenso]", new ConversorParaExtenso().Converte(saldoAPagar))
+                .Replace("[Quadro de Despesas]", montaQuadroDeDespesas(nota, saldoDosAdiantamentos, saldoAPagar));
         }
 
         /// <summary>

@@ -227,7 +227,7 @@ namespace Domain.factory
         /// </summary>
         public ContaAPagar Cria(ContaAPagar modelo)
         {
-            var cp = new ContaAPagar
+            return new ContaAPagar
             {
                 Tipo = modelo.Tipo,
                 IdMoeda = modelo.IdMoeda,
@@ -250,7 +250,6 @@ namespace Domain.factory
                 Tag2 = modelo.Tag2,
                 CodigoDoTipoDeDocumento = modelo.CodigoDoTipoDeDocumento
             };
-            return cp;
         }
         /// <summary>
         /// Payable for one instalment of a service payment authorisation, numbered "n/total" with

@@ -118,7 +118,7 @@ namespace Domain.factory
         /// </summary>
         public ContaAReceber Cria(ContaAReceber modelo)
         {
-            var cp = new ContaAReceber
+            return new ContaAReceber
             {
                 Tipo = modelo.Tipo,
                 IdMoeda = modelo.IdMoeda,
@@ -134,7 +134,6 @@ namespace Domain.factory
                 ValorDaVariacaoCambial = modelo.ValorDaVariacaoCambial,
                 CodigoDoTipoDeDocumento = modelo.CodigoDoTipoDeDocumento
             };
-            return cp;
         }
     }
 }

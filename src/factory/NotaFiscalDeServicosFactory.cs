@@ -209,7 +209,7 @@ namespace Domain.factory
             // spelled differently in the template stays in the output unchanged. Department, unit
             // and cost-centre names come from the first billable, which the checks above make
             // representative when those tags are present.
-            var discriminacaoDosServicos = modelo.Texto.Replace("\n", Environment.NewLine)
+            return modelo.Texto.Replace("\n", Environment.NewLine)
                     .Replace("[Nome do Sacado]", nota.NomeDoCliente)
                     .Replace("[Valor Total]", valorTotal.ToString("#,##0.00"))
                     .Replace("[Valor Total das Peças]", valorTotalDasPecas.ToString("#,##0.00"))
@@ -225,8 +225,6 @@ namespace Domain.factory
                     .Replace("[Números das Notas de Empenho]", numerosDasNotasDeEmpenho)
                     .Replace("[Número de Veículos]", numeroDeVeiculos.ToString("#,##0"))
                     .Replace("[Placas dos Veículos]", placasDosVeiculos);
-
-            return discriminacaoDosServicos;
         }
 
         public string MontaUrl(string urlBase, string cnpjDoEmitente, int numeroDaNota, string codigoDeVerificacao)
