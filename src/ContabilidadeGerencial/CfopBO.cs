@@ -36,9 +36,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (foraDoEstado == value) return;
                 foraDoEstado = value;
-                // The this qualifier has no effect here; the notification is the same as in the
-                // other setters.
-                this.OnPropertyValueChange(Cfop.Properties.ForaDoEstado);
+                OnPropertyValueChange(Cfop.Properties.ForaDoEstado);
             }
         }
 

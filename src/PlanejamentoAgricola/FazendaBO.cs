@@ -9,29 +9,29 @@ namespace Domain.PlanejamentoAgricola
     /// </summary>
     public class FazendaBO : BasicBO
     {
-        private int poId;
+        private int poIdEmpresa;
         private string poNome;
         private int poIdUnidadeDeNegocio;
         private int poAtiva;
         private string poInscricaoEstadual;
         /// <summary>
-        /// This property stores into poId and reports CampoFazenda.IdEmpresa.
+        /// This property stores into poIdEmpresa and reports CampoFazenda.IdEmpresa.
         /// </summary>
         public int IdEmpresa
         {
             get
             {
-                return this.poId;
+                return this.poIdEmpresa;
             }
 
             set
             {
-                if (this.poId == value)
+                if (this.poIdEmpresa == value)
                 {
                     return;
                 }
 
-                this.poId = value;
+                this.poIdEmpresa = value;
 
                 Atualizou(CampoFazenda.IdEmpresa);
             }
