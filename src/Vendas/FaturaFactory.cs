@@ -36,7 +36,7 @@ namespace Domain.Vendas
             var itens = new List<FaturaDTO.Item>();
             foreach (var nota in notasDeDebito)
             {
-                var notaNumero = String.Format("{0}", nota.Id);
+                var notaNumero = nota.Id.ToString();
 
                 // Each note becomes one line with quantity 1, so unit price, gross, net and
                 // retention base all equal the note total.
